@@ -1,0 +1,517 @@
+using EmbeddedResources;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace QuadeRio
+{
+	public partial class Wizard : Form
+	{
+		private void ResetLabel(ref Label lbl)
+		{
+		}
+
+		public void ShowCalendar()
+		{
+			try
+			{
+				if (!contactGrid.Columns.Contains(StringTable.Get(300)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
+				}
+				if (!contactGrid.Columns.Contains(StringTable.Get(307)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(307), StringTable.Get(307));
+				}
+				if (!contactGrid.Columns.Contains(StringTable.Get(316)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
+				}
+				// Widths are set by position, and the first three columns are assumed to be the
+				// ones added above. If columns were already present in a different order, they get
+				// the wrong widths. Any exception is silently swallowed.
+				contactGrid.Columns[0].Width = 50;
+				contactGrid.Columns[1].Width = 200;
+				contactGrid.Columns[2].Width = 1400;
+			}
+			catch
+			{
+			}
+		}
+
+		public void ShowInboxData()
+		{
+			try
+			{
+				if (!contactGrid.Columns.Contains(StringTable.Get(587)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(587), StringTable.Get(587));
+				}
+				if (!contactGrid.Columns.Contains(StringTable.Get(300)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
+				}
+				if (!contactGrid.Columns.Contains(StringTable.Get(316)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
+				}
+				contactGrid.Columns[0].Width = 120;
+				contactGrid.Columns[1].Width = 85;
+				contactGrid.Columns[2].Width = 1000;
+			}
+			catch
+			{
+			}
+		}
+
+		public void ShowTasks()
+		{
+			try
+			{
+				if (!contactGrid.Columns.Contains(StringTable.Get(300)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
+				}
+				if (!contactGrid.Columns.Contains(StringTable.Get(646)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(646), StringTable.Get(646));
+				}
+				if (!contactGrid.Columns.Contains(StringTable.Get(316)))
+				{
+					contactGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
+				}
+				contactGrid.Columns[0].Width = 50;
+				contactGrid.Columns[1].Width = 200;
+				contactGrid.Columns[2].Width = 1400;
+			}
+			catch
+			{
+			}
+		}
+
+		private void ResizeControls(object sender, EventArgs e)
+		{
+			// The size difference from the stored form width is added to each control's stored
+			// width. Returning to the stored width restores the original sizes and position.
+			if (this.Width != this.formWidth)
+			{
+				int width = this.Width - this.formWidth;
+				DataGridView grid = this.contactGrid;
+				grid.Width = grid.Width + width;
+				Panel panel = this.rightPanel;
+				panel.Width = panel.Width + width;
+				WebBrowser webBrowser = this.previewBrowser;
+				webBrowser.Width = webBrowser.Width + width;
+				ListBox listBox = this.itemList;
+				listBox.Width = listBox.Width + width;
+				Panel panel1 = this.contentPanel;
+				panel1.Width = panel1.Width + width;
+				TabControl tabControl = this.mainTabs;
+				tabControl.Width = tabControl.Width + width;
+				TextBox textBox = this.addressTextBox;
+				Point location = this.addressTextBox.Location;
+				textBox.Location = new Point(this.originalTextBoxX + width, location.Y);
+				return;
+			}
+			this.contactGrid.Width = this.gridWidth;
+			this.rightPanel.Width = this.originalSidePanelWidth;
+			this.previewBrowser.Width = this.browserWidth;
+			this.itemList.Width = this.listBoxWidth;
+			this.contentPanel.Width = this.leftPanelWidth;
+			this.mainTabs.Width = this.originalTabWidth;
+			TextBox textBox1 = this.addressTextBox;
+			int num = this.originalTextBoxX;
+			Point location1 = this.addressTextBox.Location;
+			textBox1.Location = new Point(num, location1.Y);
+		}
+
+		/// <summary>
+		/// Walks the tree depth-first and returns the paths to hand to the conversion window. A
+		/// checked node adds its own entries, and its child nodes are always searched as well,
+		/// checked or not. A null collection gives an empty list.
+		/// </summary>
+		private List<string> CollectCheckedPaths(TreeNodeCollection nodes)
+		{
+			List<string> strs = new List<string>();
+			if (nodes != null)
+			{
+				IEnumerator enumerator = nodes.GetEnumerator();
+				try
+				{
+					while (enumerator.MoveNext())
+					{
+						TreeNode current = (TreeNode)enumerator.Current;
+						if (current.Checked)
+						{
+							FileAttributes fileAttribute = FileAttributes.Normal;
+							string fullPath = "";
+							if (!this.bypassFolderCheck)
+							{
+								this.nodePathParts.Clear();
+								this.nodePathParts.Add(current.Name);
+								for (TreeNode i = current.Parent; i != null; i = i.Parent)
+								{
+									this.nodePathParts.Add(i.Name);
+								}
+								fullPath = string.Empty;
+								for (int j = this.nodePathParts.Count - 1; j >= 0; j--)
+								{
+									string item = this.nodePathParts[j];
+									fullPath = string.Concat(fullPath, item);
+									// A node name may match a folder on disk only with the
+									// StringTable 667 suffix added. In that case the suffix is
+									// kept so the later segments build on the real folder.
+									if (!Directory.Exists(fullPath) && Directory.Exists(string.Concat(fullPath, StringTable.Get(667))))
+									{
+										fullPath = string.Concat(fullPath, StringTable.Get(667));
+									}
+									// The separator goes between segments only, so the path never
+									// ends with one.
+									if (j != 0)
+									{
+										fullPath = string.Concat(fullPath, StringTable.Get(10426));
+									}
+								}
+								if (Directory.Exists(fullPath))
+								{
+									fileAttribute = File.GetAttributes(fullPath);
+								}
+							}
+							else
+							{
+								// In bypass mode the tree's own FullPath is used as is.
+								// GetAttributes throws if that path does not exist, and the
+								// exception is not caught here.
+								fileAttribute = File.GetAttributes(current.FullPath);
+								fullPath = current.FullPath;
+							}
+							if (!this.bypassFolderCheck)
+							{
+								bool flag = false;
+								// These two endings mark a path that is handled even when it is
+								// not an existing directory. It then gets a second search pass in
+								// its parent folder.
+								if (fullPath.ToLower().EndsWith(StringTable.Get(77)) || fullPath.ToLower().EndsWith(StringTable.Get(5533)))
+								{
+									flag = true;
+								}
+								// A non-flagged path must exist and be a directory. When the
+								// folder check failed, fileAttribute stays Normal, so such a path
+								// is dropped.
+								if ((Directory.Exists(fullPath) || flag) && ((fileAttribute & FileAttributes.Directory) == FileAttributes.Directory || flag))
+								{
+									if (fullPath.ToLower().EndsWith(StringTable.Get(5736)) || fullPath.ToLower().EndsWith(StringTable.Get(5763)) || fullPath.ToLower().EndsWith(StringTable.Get(5792)) || fullPath.ToLower().EndsWith(StringTable.Get(5841)) || fullPath.ToLower().EndsWith(StringTable.Get(5892)) || fullPath.ToLower().EndsWith(StringTable.Get(5921)))
+									{
+										strs.Add(fullPath);
+									}
+									else if (fullPath.ToLower().EndsWith(StringTable.Get(5651)) || fullPath.ToLower().EndsWith(StringTable.Get(5678)))
+									{
+										strs.Add(fullPath);
+									}
+									else if (fullPath.ToLower().EndsWith(StringTable.Get(5603)) || fullPath.ToLower().EndsWith(StringTable.Get(5561)))
+									{
+										strs.Add(fullPath);
+									}
+									else
+									{
+										// A flagged path runs two passes. Pass 0 searches the path
+										// itself and pass 1 searches its parent folder.
+										int num = 1;
+										if (flag)
+										{
+											num = 2;
+										}
+										for (int k = 0; k < num; k++)
+										{
+											string str = fullPath;
+											if (k == 1)
+											{
+												int num1 = str.LastIndexOf('\\');
+												if (num1 != -1)
+												{
+													str = str.Substring(0, num1);
+												}
+											}
+											bool blstStoreFileToSearch = false;
+											// This array is sized by the form's control count and
+											// filled with nulls. Calling EndsWith on a null entry
+											// throws, and the catch below swallows it for each
+											// entry.
+											string[] strArrays = new string[this.Controls.Count];
+											if (Directory.Exists(str))
+											{
+												strArrays = Directory.GetFiles(str, StringTable.Get(6024), SearchOption.TopDirectoryOnly);
+											}
+											for (int l = 0; l < strArrays.Length; l++)
+											{
+												try
+												{
+													// In demo mode without full trial saving, only the
+													// first 25 files in each folder are looked at.
+													if (!this.blFullTrialSaving && this.demoMode && l >= 25)
+													{
+														break;
+													}
+													string str1 = strArrays[l];
+													if (str1.ToLower().EndsWith(StringTable.Get(5554)))
+													{
+														blstStoreFileToSearch = true;
+														string item1 = strArrays[l];
+														if (k != 1)
+														{
+															string str2 = string.Concat(str, StringTable.Get(10426), StringTable.Get(10429));
+															string str3 = string.Concat(fullPath, StringTable.Get(10426), StringTable.Get(10448));
+															// A matched file is only added when neither sibling
+															// folder, 10429 under the search folder nor 10448
+															// under the node path, exists.
+															if (!Directory.Exists(str2) && !Directory.Exists(str3))
+															{
+																strs.Add(item1);
+															}
+														}
+														else
+														{
+															string str4 = string.Concat(str, StringTable.Get(11196));
+															// On the parent pass, the folder part of the file
+															// path is rewritten with the 11196 suffix before the
+															// file is added.
+															item1 = item1.Replace(str, str4);
+															strs.Add(item1);
+														}
+													}
+												}
+												catch
+												{
+												}
+											}
+											// When a non-flagged folder holds no matching file, a
+											// default entry under that folder is added instead.
+											if (!blstStoreFileToSearch && !flag)
+											{
+												strs.Add(string.Concat(str, StringTable.Get(10426), StringTable.Get(11219)));
+											}
+										}
+									}
+								}
+							}
+							else if ((fileAttribute & FileAttributes.Directory) != FileAttributes.Directory)
+							{
+								strs.Add(fullPath);
+							}
+						}
+						// Recursion happens for every node, so a checked parent and its checked
+						// children can each add entries.
+						strs.AddRange(this.CollectCheckedPaths(current.Nodes));
+					}
+				}
+				finally
+				{
+					IDisposable disposable = enumerator as IDisposable;
+					if (disposable != null)
+					{
+						disposable.Dispose();
+					}
+				}
+			}
+			return strs;
+		}
+
+		private void OnTreeNodeChecked(object sender, TreeViewEventArgs e)
+		{
+			// Checking or unchecking a parent copies its state to its direct children. Setting a
+			// child's Checked raises this event again, so the change spreads down the whole
+			// subtree.
+			if (e.Node.Nodes.Count != 0)
+			{
+				if (!e.Node.Checked)
+				{
+					this.SyncChildNodes(e.Node);
+				}
+				else
+				{
+					this.CheckChildNodes(e.Node);
+				}
+			}
+		}
+
+		private void CheckChildNodes(TreeNode treeNode)
+		{
+			foreach (TreeNode node in treeNode.Nodes)
+			{
+				node.Checked = treeNode.Checked;
+			}
+		}
+
+		private void SyncChildNodes(TreeNode treeNode)
+		{
+			foreach (TreeNode node in treeNode.Nodes)
+			{
+				node.Checked = treeNode.Checked;
+			}
+		}
+
+		private void StopScanning(object sender, TreeViewEventArgs e)
+		{
+			try
+			{
+				try
+				{
+					this.populateSelectedNodeName(null, -2);
+					this.filePaths.Clear();
+					this.pendingNodeIndexes.Clear();
+					// Thread.Abort and the one-second wait are inside a catch that ignores
+					// failures. This means a null or already finished thread still falls through
+					// to reloading the folder.
+					this.loadThread.Abort();
+					Thread.Sleep(1000);
+				}
+				catch
+				{
+				}
+				this.LoadSelectedFolder();
+			}
+			catch
+			{
+			}
+		}
+
+		private void OnWizardShown(object sender, EventArgs e)
+		{
+		}
+
+		private void AskFullTrialSaving(object sender, EventArgs e)
+		{
+			if (this.loadThread != null)
+			{
+				// The loader thread is paused while the modal question is shown, then resumed.
+				// Suspend and Resume throw if the thread is not running.
+				this.loadThread.Suspend();
+			}
+			DialogResult dialogResult = MessageBox.Show(StringTable.Get(11238), this.messageBoxCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
+			if (dialogResult == DialogResult.Yes)
+			{
+				this.fullTrialSavingChosen = true;
+			}
+			else
+			{
+				this.fullTrialSavingChosen = false;
+			}
+			if (this.loadThread != null)
+			{
+				this.loadThread.Resume();
+			}
+		}
+
+		private void OnPanelPaint(object sender, PaintEventArgs e)
+		{
+		}
+
+		private void OpenMainControl(object sender, EventArgs e)
+		{
+			string str;
+			MessageBoxButtons messageBoxButton;
+			if (this.treeViewLeftMenu.Nodes.Count == 0)
+			{
+				str = StringTable.Get(11301);
+				messageBoxButton = MessageBoxButtons.OK;
+				DialogResult dialogResult = MessageBox.Show(str, this.messageBoxCaption, messageBoxButton, MessageBoxIcon.Exclamation);
+				return;
+			}
+			// The conversion window is refused while the folder scan is still running, because the
+			// tree may not be complete yet.
+			if (this.loadThread != null && this.loadThread.IsAlive)
+			{
+				this.loadThread.Suspend();
+				string str1 = StringTable.Get(11338);
+				messageBoxButton = MessageBoxButtons.OK;
+				DialogResult dialogResult1 = MessageBox.Show(str1, this.messageBoxCaption, messageBoxButton, MessageBoxIcon.Hand);
+				this.loadThread.Resume();
+				return;
+			}
+			List<string> strs = this.CollectCheckedPaths(this.treeViewLeftMenu.Nodes);
+			if (strs.Count == 0)
+			{
+				string str2 = StringTable.Get(11522);
+				messageBoxButton = MessageBoxButtons.OK;
+				DialogResult dialogResult2 = MessageBox.Show(str2, this.messageBoxCaption, messageBoxButton, MessageBoxIcon.Exclamation);
+				return;
+			}
+			frmMainControl frmMainControl = new frmMainControl()
+			{
+				iTotalNodes = this.treeViewLeftMenu.GetNodeCount(true),
+				WizardForm = this,
+				strSourceDirectory = this.sourceDirectory,
+				ListSelectedPath = strs,
+				blDemo = this.demoMode,
+				strApplicationTitle = this.applicationTitle,
+				strMessageBoxCaption = this.messageBoxCaption
+			};
+			// Every collected path is also copied into srcMboxFiles in the same order.
+			for (int i = 0; i < strs.Count; i++)
+			{
+				int num = frmMainControl.srcMboxFiles.Add(strs[i].ToString());
+			}
+			DialogResult dialogResult3 = frmMainControl.ShowDialog();
+		}
+
+		private void OnEmptyClick(object sender, EventArgs e)
+		{
+		}
+
+		private void LaunchHelp(object sender, EventArgs e)
+		{
+			if (File.Exists(StringTable.Get(11760)))
+			{
+				// This blocks the UI thread until the helper program exits. Registration is then
+				// checked again.
+				Process process = Process.Start(StringTable.Get(11760), this.launchArguments);
+				process.WaitForExit();
+				bool flag = this.CheckRegistration();
+			}
+		}
+
+		private void BrowseFolder(object sender, EventArgs e)
+		{
+			try
+			{
+				this.folderInfos.Clear();
+				if (this.folderDialog.ShowDialog() == DialogResult.OK)
+				{
+					this.bypassFolderCheck = false;
+					this.sourceDirectory = this.folderDialog.SelectedPath;
+					this.logoPicture.Visible = false;
+					this.treeViewLeftMenu.Nodes.Clear();
+					// The root node's key and text are the chosen folder itself.
+					// CollectCheckedPaths joins node names starting from this full path.
+					TreeNode rootNode = this.treeViewLeftMenu.Nodes.Add(this.sourceDirectory, this.sourceDirectory, 0, 0);
+					this.AddDirectoryNodes(this.folderDialog.SelectedPath, rootNode);
+					// When child nodes exist, the first child becomes the current path and the
+					// selection. Otherwise the source folder itself is used.
+					if (rootNode.Nodes.Count > 0)
+					{
+						this.currentPath = rootNode.Nodes[0].FullPath;
+						this.treeViewLeftMenu.ExpandAll();
+						this.treeViewLeftMenu.SelectedNode = rootNode.Nodes[0];
+						bool flag = this.treeViewLeftMenu.Focus();
+						this.treeReady = true;
+					}
+					else
+					{
+						this.currentPath = this.sourceDirectory;
+						this.treeViewLeftMenu.ExpandAll();
+						bool flag1 = this.treeViewLeftMenu.Focus();
+						this.treeReady = true;
+					}
+				}
+			}
+			catch
+			{
+			}
+		}
+	}
+}
