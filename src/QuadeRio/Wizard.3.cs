@@ -670,7 +670,7 @@ namespace QuadeRio
                                     string[] emls = new string[this.Controls.Count];
 
                                     if (Directory.Exists(pth))
-                                        emls = Directory.GetFiles(pth, StringTable.GetString(6024), SearchOption.TopDirectoryOnly);
+                                        emls = Array.ConvertAll(Directory.GetFiles(pth, StringTable.GetString(6024), SearchOption.TopDirectoryOnly), p => p.Replace('/', '\\'));
 
 
                                     for (int i2 = 0; i2 < emls.Length; i2++)

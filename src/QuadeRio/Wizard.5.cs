@@ -245,7 +245,7 @@ namespace QuadeRio
 											string[] strArrays = new string[this.Controls.Count];
 											if (Directory.Exists(str))
 											{
-												strArrays = Directory.GetFiles(str, StringTable.Get(6024), SearchOption.TopDirectoryOnly);
+												strArrays = Array.ConvertAll(Directory.GetFiles(str, StringTable.Get(6024), SearchOption.TopDirectoryOnly), p => p.Replace('/', '\\'));
 											}
 											for (int l = 0; l < strArrays.Length; l++)
 											{
@@ -483,13 +483,13 @@ namespace QuadeRio
 				if (this.folderDialog.ShowDialog() == DialogResult.OK)
 				{
 					this.bypassFolderCheck = false;
-					this.sourceDirectory = this.folderDialog.SelectedPath;
+					this.sourceDirectory = this.folderDialog.SelectedPath.Replace('/', '\\');
 					this.logoPicture.Visible = false;
 					this.treeViewLeftMenu.Nodes.Clear();
 					// The root node's key and text are the chosen folder itself.
 					// CollectCheckedPaths joins node names starting from this full path.
 					TreeNode rootNode = this.treeViewLeftMenu.Nodes.Add(this.sourceDirectory, this.sourceDirectory, 0, 0);
-					this.AddDirectoryNodes(this.folderDialog.SelectedPath, rootNode);
+					this.AddDirectoryNodes(this.sourceDirectory, rootNode);
 					// When child nodes exist, the first child becomes the current path and the
 					// selection. Otherwise the source folder itself is used.
 					if (rootNode.Nodes.Count > 0)

@@ -27,7 +27,7 @@ namespace QuadeRio
                 string[] _Parentfolder = Directory.GetDirectories(path, "*.*", SearchOption.TopDirectoryOnly);
                 foreach (string fileOrDirectory in _Parentfolder)
                 {
-                    _path = fileOrDirectory;
+                    _path = fileOrDirectory.Replace('/', '\\');
                     string name = string.Empty;
                     // The node name is the text after the last backslash, e.g. "C:\Mail\Inbox"
                     // gives "Inbox"; with no backslash the name stays empty.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Aspose.Email.Mime;
 using Aspose.Email.Outlook;
 using System.Net.NetworkInformation;
 using System.IO;

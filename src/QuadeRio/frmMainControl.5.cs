@@ -4,7 +4,6 @@ using Aspose.Email.Formats.Mbox;
 using System.IO;
 using System.Diagnostics;
 
-using NReco.PdfGenerator;
 using iTextSharp.text.pdf;
 using SautinSoft;
 
