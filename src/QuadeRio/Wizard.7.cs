@@ -96,7 +96,7 @@ namespace QuadeRio
         /// </summary>
         private void SetProgressBarValue(object sender, int value)
         {
-            if (scanProgressBar.InvokeRequired)
+            if (InvokeRequired)
             {
                 this.Invoke(new Action<object, int>(SetProgressBarValue), sender, value);
                 return;
@@ -120,13 +120,12 @@ namespace QuadeRio
         /// <summary>
         /// Shows item idx of the scanned list, whose source file is filePaths[cdx]: a message's
         /// body in the preview, its addresses in the text box and its attachments in the list; a
-        /// note, task or calendar item read again from its export by number; a contact by the
-        /// fields of its grid row lineNumber.
+        /// note, task or calendar item read again from its export by number, its fields in the text
+        /// box and a note's body in the preview; a contact by the fields of its grid row lineNumber.
         /// </summary>
         private void ShowSelectedItem(int cdx, int idx, int lineNumber)
         {
             string path = filePaths[cdx];
-            string text;
             itemList.Items.Clear();
             addressTextBox.Text = string.Empty;
             populateSelectedNodeName(null, idx);
@@ -139,29 +138,31 @@ namespace QuadeRio
                 previewBrowser.DocumentText = mail.HtmlBody ?? "<pre>" + WebUtility.HtmlEncode(mail.Body) + "</pre>";
                 return;
             }
+            string body = string.Empty;
             if (currentPath.ToLower().EndsWith(StringTable.GetString(5561)))
             {
                 MapiNote note = CreateNoteVcfFile(path, idx);
-                text = note.Subject + "\r\n" + note.CreationDate + "\r\n\r\n" + note.Body;
+                addressTextBox.Text = "Subject: " + note.Subject + "\r\nDate: " + note.CreationDate;
+                body = note.Body;
             }
             else if (currentPath.ToLower().EndsWith(StringTable.GetString(5603)))
             {
                 MapiTask task = CreateTaskVcfFile(path, idx);
-                text = task.Subject + "\r\n" + task.StartDate + " - " + task.DueDate + "\r\n" + task.Users.Owner;
+                addressTextBox.Text = "Subject: " + task.Subject + "\r\nStart: " + task.StartDate + "\r\nDue: " + task.DueDate + "\r\nOwner: " + task.Users.Owner;
             }
             else if (currentPath.ToLower().EndsWith(StringTable.GetString(5651)) || currentPath.ToLower().EndsWith(StringTable.GetString(5678)))
             {
                 MapiCalendar item = CreateCalendarVcfFile(path, idx);
-                text = item.Subject + "\r\n" + item.StartDate + " - " + item.EndDate + "\r\n" + item.Location;
+                addressTextBox.Text = "Subject: " + item.Subject + "\r\nStart: " + item.StartDate + "\r\nEnd: " + item.EndDate + "\r\nLocation: " + item.Location;
             }
             else
             {
                 List<string> fields = new List<string>();
                 foreach (DataGridViewCell cell in contactGrid.Rows[lineNumber].Cells)
                     fields.Add(Convert.ToString(cell.Value));
-                text = string.Join("\r\n", fields);
+                addressTextBox.Text = string.Join("\r\n", fields);
             }
-            previewBrowser.DocumentText = "<pre>" + WebUtility.HtmlEncode(text) + "</pre>";
+            previewBrowser.DocumentText = "<pre>" + WebUtility.HtmlEncode(body) + "</pre>";
         }
     }
 }

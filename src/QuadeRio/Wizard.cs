@@ -108,10 +108,10 @@ namespace QuadeRio
                         try
                         {
                             string iCurToken = string.Empty;
-                            // The token is at most the first 8 characters. Shorter lines use their
-                            // whole length, so Substring never runs past the end.
-                            if (str.Length >= 8)
-                                iCurToken = str.Substring(0, 8);
+                            // The token is at most the first 9 characters, the length of "CATEGORIE".
+                            // Shorter lines use their whole length, so Substring never runs past the end.
+                            if (str.Length >= 9)
+                                iCurToken = str.Substring(0, 9);
                             else
                                 iCurToken = str.Substring(0, str.Length);
                             try
@@ -213,7 +213,7 @@ namespace QuadeRio
                                         {
                                             string orig = str;
                                             str = str.Replace(needToken1, "");
-                                            str = str.Replace(needToken2, "");
+                                            if (needToken2.Length > 0) str = str.Replace(needToken2, "");
                                             // Removes the quoted-printable line-feed and space
                                             // escapes from the value.
                                             str = str.Replace("=0A", "");
@@ -379,8 +379,8 @@ namespace QuadeRio
                         try
                         {
                             string iCurToken = string.Empty;
-                            if (str.Length >= 8)
-                                iCurToken = str.Substring(0, 8);
+                            if (str.Length >= 9)
+                                iCurToken = str.Substring(0, 9);
                             else
                                 iCurToken = str.Substring(0, str.Length);
                             try
@@ -448,7 +448,7 @@ namespace QuadeRio
                                         if (str.IndexOf(needToken1, 0) == 0)
                                         {
                                             str = str.Replace(needToken1, "");
-                                            str = str.Replace(needToken2, "");
+                                            if (needToken2.Length > 0) str = str.Replace(needToken2, "");
                                             str = str.Replace("=0A", "");
                                             str = str.Replace("=20", "");
                                             switch (i)

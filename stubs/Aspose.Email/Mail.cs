@@ -93,9 +93,10 @@ namespace Aspose.Email.Mail
             get { return Mime.Date.LocalDateTime; }
         }
 
+        /// <summary>The plain text body, or the HTML body turned into text.</summary>
         public string Body
         {
-            get { return Mime.TextBody ?? string.Empty; }
+            get { return Mime.TextBody ?? (Mime.HtmlBody == null ? string.Empty : System.Net.WebUtility.HtmlDecode(System.Text.RegularExpressions.Regex.Replace(Mime.HtmlBody, "<[^>]*>", "")).Trim()); }
         }
 
         public string HtmlBody
