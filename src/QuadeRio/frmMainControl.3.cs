@@ -518,7 +518,7 @@ namespace QuadeRio
                 //find output folder and open it
                 String strDirToOpen = String.Empty;
                 // In directory mode the output path itself is opened. In single-file mode the path
-                // is cut just after its last backslash to get the containing folder. A path with
+                // is cut at its last backslash to get the containing folder. A path with
                 // no backslash leaves strDirToOpen empty, and nothing is opened.
                 int iPos2 = OutputPathTextBox.Text.LastIndexOf('\\');
                 if (iPos2 != -1)
@@ -528,7 +528,7 @@ namespace QuadeRio
                     else
                     {
                         strDirToOpen = OutputPathTextBox.Text.Substring(0);
-                        strDirToOpen = strDirToOpen.Remove(iPos2 + 1);
+                        strDirToOpen = strDirToOpen.Remove(iPos2);
                     }
                 }                
                 
