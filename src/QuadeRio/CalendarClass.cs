@@ -1,31 +1,10 @@
 namespace QuadeRio
 {
     /// <summary>
-    /// One note, task or calendar row of the calendar view.
+    /// One note, task or calendar row of the calendar view: a task row with its two dates.
     /// </summary>
-    public class CalendarClass
+    public class CalendarClass : TasksClass
     {
-        private string senderName;
-
-        public string SenderName
-        {
-            get { return senderName; }
-            set { senderName = value; }
-        }
-        private string serial;
-
-        public string Serial
-        {
-            get { return serial; }
-            set { serial = value; }
-        }
-        private string subject;
-
-        public string Subject
-        {
-            get { return subject; }
-            set { subject = value; }
-        }
         private string startingDate;
 
         public string StartingDate

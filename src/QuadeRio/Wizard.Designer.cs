@@ -78,8 +78,10 @@ namespace QuadeRio
             this.scanProgressBar.Visible = false;
             this.logoPicture.SetBounds(844, 4, 148, 38);
             this.logoPicture.BackColor = Color.SteelBlue;
+            this.logoPicture.Click += new System.EventHandler(this.IgnoreClick);
             this.statusLabel.SetBounds(8, 620, 984, 22);
             this.statusLabel.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
+            this.statusLabel.Click += new System.EventHandler(this.OnEmptyClick);
             // folder tree
             for (int i = 0; i < 19; i++)
                 this.treeImages.Images.Add(new Bitmap(16, 16));
@@ -101,6 +103,7 @@ namespace QuadeRio
             this.contactGrid.CellClick += new DataGridViewCellEventHandler(this.OnResultsGridCellClick);
             this.rightPanel.SetBounds(0, 236, 716, 332);
             this.rightPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
+            this.rightPanel.Paint += new PaintEventHandler(this.OnPanelPaint);
             this.mainTabs.SetBounds(0, 0, 450, 332);
             this.mainTabs.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
             this.previewPage.Text = "Preview";
@@ -127,6 +130,7 @@ namespace QuadeRio
             this.Controls.AddRange(new Control[] { this.browseButton, this.convertButton, this.registerButton, this.helpButton, this.supportButton, this.loadingButton, this.scanProgressBar, this.logoPicture, this.treeViewLeftMenu, this.contentPanel, this.statusLabel });
             this.StartPosition = FormStartPosition.CenterScreen;
             this.Load += new System.EventHandler(this.OnFormResize);
+            this.Shown += new System.EventHandler(this.OnWizardShown);
             this.Resize += new System.EventHandler(this.ResizeControls);
             this.ResumeLayout(false);
         }

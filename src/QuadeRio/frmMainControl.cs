@@ -142,7 +142,7 @@ namespace QuadeRio
             splitModeIndex = 0;
             // The split choice starts disabled; nothing in this method enables it again.
             splitComboBox.Enabled = false;
-            OutputPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop);
+            OutputPathTextBox.Text = System.Environment.GetFolderPath(System.Environment.SpecialFolder.Desktop).Replace('/', '\\');
 
             // Must run before the file name is appended to OutputPathTextBox, so the dialog gets
             // only the desktop folder.
