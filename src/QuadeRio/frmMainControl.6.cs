@@ -198,6 +198,7 @@ namespace QuadeRio
         /// </summary>
         private void ReadFolderStructure(int index, int formatCode, FolderInfo pstFolder, string destinationFolder, string sourcePath, string subFolderPath)
         {
+            string[] extensions = { "", ".msg", ".html", ".eml", ".mbox", ".pdf", ".txt", ".doc", ".docx" };
             List<string> mails = new List<string>();
             string[] subFolders = new string[0];
             if (Directory.Exists(sourcePath))
@@ -224,7 +225,6 @@ namespace QuadeRio
                     MailMessage mail = MailMessage.Load(mails[i]);
                     string target = BuildFileName(mail, fileCounter, mails[i]);
                     target = destinationFolder + "\\" + (target.Trim().Length == 0 ? fallbackFileName : target.Trim());
-                    string[] extensions = { "", ".msg", ".html", ".eml", ".mbox", ".pdf", ".txt", ".doc", ".docx" };
                     if (File.Exists(target + extensions[formatCode]))
                         target += "_" + fileCounter;
                     target += extensions[formatCode];

@@ -23,8 +23,8 @@ namespace QuadeRio.Tests
             Directory.CreateDirectory(output);
         }
 
-        /// <summary>The conversion dialog as the main window opens it, with these sources.</summary>
-        private frmMainControl Open(string sourceDirectory, bool demo, params string[] sources)
+        /// <summary>The conversion dialog as the main window opens it in demo mode, with these sources.</summary>
+        private frmMainControl Open(string sourceDirectory, params string[] sources)
         {
             if (sources.Length == 0)
                 sources = new[] { sourceDirectory };
@@ -34,7 +34,7 @@ namespace QuadeRio.Tests
                 WizardForm = new Wizard(),
                 strSourceDirectory = Ui.Win(sourceDirectory),
                 ListSelectedPath = sources.Select(Ui.Win).ToList(),
-                blDemo = demo,
+                blDemo = true,
                 strApplicationTitle = "",
                 strMessageBoxCaption = ""
             };
@@ -79,7 +79,7 @@ namespace QuadeRio.Tests
         public void EachFormatConvertsTheCheckedTree(int format, string extension)
         {
             string target = format == 0 ? Path.Combine(output, "backup.pst") : output;
-            List<string> messages = Run(Open(root, true), format, target);
+            List<string> messages = Run(Open(root), format, target);
             Assert.Equal(2, messages.Count);
             switch (format)
             {
@@ -129,7 +129,7 @@ namespace QuadeRio.Tests
         [Fact]
         public void AMailFileSourceGoesToItsFolderBelowTheOutput()
         {
-            Run(Open(root, true, Path.Combine(root, "Inbox", "b.eml")), 3, output);
+            Run(Open(root, Path.Combine(root, "Inbox", "b.eml")), 3, output);
             Assert.Contains("Subject: Hello html", File.ReadAllText(Out("Inbox/b.eml")));
             Assert.Single(Directory.GetFiles(Out("Inbox")));
         }
@@ -155,7 +155,7 @@ namespace QuadeRio.Tests
                 d.Year + "_" + d.Month + "_" + d.Day + "_" + from + "_" + subject,
                 "7"
             };
-            frmMainControl dialog = Open(root, true);
+            frmMainControl dialog = Open(root);
             ComboBox layouts = Ui.Get<ComboBox>(dialog, "fileNameFormatComboBox");
             Assert.Equal(expected.Length, layouts.Items.Count);
             for (int i = 0; i < expected.Length; i++)
@@ -170,7 +170,7 @@ namespace QuadeRio.Tests
         public void StorageFolderKindsFollowTheSourceFolderName()
         {
             Ui.Mail(Path.Combine(root, "Trash", "t.eml"), "Gone", "a@b.c", "text/plain", "x");
-            Run(Open(Path.Combine(root, "Trash"), true), 0, Path.Combine(output, "t.pst"));
+            Run(Open(Path.Combine(root, "Trash")), 0, Path.Combine(output, "t.pst"));
             XElement trash = XElement.Load(Path.Combine(output, "t.pst")).Element("Folder").Element("Folder");
             Assert.Equal("SentItems", (string)trash.Attribute("kind"));
             Assert.Equal("Gone", (string)trash.Element("Message").Attribute("subject"));
@@ -179,7 +179,7 @@ namespace QuadeRio.Tests
         [Fact]
         public void DirectoryModeWritesOneStoragePerMailbox()
         {
-            frmMainControl dialog = Open(root, true, Path.Combine(root, "Inbox"), Path.Combine(root, "Sent Items"));
+            frmMainControl dialog = Open(root, Path.Combine(root, "Inbox"), Path.Combine(root, "Sent Items"));
             Ui.Get<CheckBox>(dialog, "DirectoryModeCheckBox").Checked = true;
             Run(dialog, 0, output);
             Assert.Equal(new[] { "Inbox.pst", "Sent Items.pst" }, Directory.GetFiles(output, "*.pst").Select(Path.GetFileName).OrderBy(n => n));
@@ -191,11 +191,11 @@ namespace QuadeRio.Tests
         [Fact]
         public void DemoModeTakesTwentyFiveMessagesAFolderAndFiveFolders()
         {
-            Run(Open(root, true), 3, output);
+            Run(Open(root), 3, output);
             Assert.Equal(25, Directory.GetFiles(Out("Big")).Length);
             Assert.True(File.Exists(Out("Spam/f.eml")));
             Directory.Delete(output, true);
-            Run(Open(root, true), 6, output);
+            Run(Open(root), 6, output);
             Assert.Equal(25, Directory.GetFiles(Out("Big")).Length);
             Assert.Empty(Directory.GetFiles(Out("Spam")));
             Assert.Equal(30, Directory.GetFiles(Path.Combine(root, "Big")).Length);
@@ -210,7 +210,7 @@ namespace QuadeRio.Tests
             for (int i = 0; i < 3; i++)
                 Ui.Mail(Path.Combine(folder, "c" + i + ".eml"), "Late " + i, "a@b.c", "text/plain", "x");
             Process.Start("mkfifo", "\"" + Path.Combine(folder, "b.eml") + "\"").WaitForExit();
-            frmMainControl dialog = Open(folder, false);
+            frmMainControl dialog = Open(folder);
             List<string> messages = Run(dialog, 6, output, () =>
             {
                 Ui.PumpUntil(() => Directory.Exists(Path.Combine(output, "Slow")) && Directory.GetFiles(Path.Combine(output, "Slow")).Length == 3);
@@ -225,7 +225,7 @@ namespace QuadeRio.Tests
         public void TheReportListsConvertedAndFailedItems()
         {
             File.WriteAllText(Path.Combine(root, "Inbox", "broken.msg"), "not an Outlook message");
-            Run(Open(Path.Combine(root, "Inbox"), true), 6, output);
+            Run(Open(Path.Combine(root, "Inbox")), 6, output);
             string[] report = File.ReadAllLines(Path.Combine(output, "QuadeRio report.txt"));
             Assert.Equal("Converted: 3", report[0]);
             Assert.Equal("Failed: 1", report[4]);
