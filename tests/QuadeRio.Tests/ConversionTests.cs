@@ -12,15 +12,21 @@ using Xunit;
 
 namespace QuadeRio.Tests
 {
-    public class ConversionTests
+    public class ConversionTests : IDisposable
     {
-        private readonly string root = Ui.MailTree();
+        private readonly string temp = Ui.TempFolder();
+        private readonly string root;
         private readonly string output;
 
         public ConversionTests()
         {
-            output = Path.Combine(Path.GetDirectoryName(root), "out");
-            Directory.CreateDirectory(output);
+            root = Ui.MailTree(temp);
+            output = Directory.CreateDirectory(Path.Combine(temp, "out")).FullName;
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(temp, true);
         }
 
         /// <summary>The conversion dialog as the main window opens it in demo mode, with these sources.</summary>
@@ -204,7 +210,7 @@ namespace QuadeRio.Tests
         [Fact]
         public void CancelStopsBetweenMessagesAndKeepsWhatWasWritten()
         {
-            string folder = Path.Combine(Path.GetDirectoryName(root), "Slow");
+            string folder = Path.Combine(temp, "Slow");
             for (int i = 0; i < 3; i++)
                 Ui.Mail(Path.Combine(folder, "a" + i + ".eml"), "Early " + i, "a@b.c", "text/plain", "x");
             for (int i = 0; i < 3; i++)

@@ -50,6 +50,12 @@ namespace QuadeRio.Tests
             }
         }
 
+        /// <summary>A new folder for one test's files.</summary>
+        public static string TempFolder()
+        {
+            return Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "quaderio-" + Guid.NewGuid().ToString("N").Substring(0, 8))).FullName;
+        }
+
         /// <summary>Backslash form of a path, as the program's own code handles paths.</summary>
         public static string Win(string path)
         {
@@ -57,12 +63,12 @@ namespace QuadeRio.Tests
         }
 
         /// <summary>
-        /// A folder tree of mail for a test: Inbox (a plain, an HTML and an attached message, and
+        /// A folder tree of mail for a test, in parent\Mail: Inbox (a plain, an HTML and an attached message, and
         /// a subfolder), Sent Items, Drafts.work, Spam, Big (30 messages) and Empty (no mail).
         /// </summary>
-        public static string MailTree()
+        public static string MailTree(string parent)
         {
-            string root = Path.Combine(Path.GetTempPath(), "quaderio-" + Guid.NewGuid().ToString("N").Substring(0, 8), "Mail");
+            string root = Path.Combine(parent, "Mail");
             Mail(root + "/Inbox/a.eml", "Hello plain", "Alice <alice@example.com>", "text/plain", "Plain body here");
             Mail(root + "/Inbox/b.eml", "Hello html", "Carol <carol@example.com>", "text/html", "<p>Html <b>body</b></p>");
             Mail(root + "/Inbox/Sub/c.eml", "With attachment", "Dave <dave@example.com>", "multipart/mixed; boundary=XX",

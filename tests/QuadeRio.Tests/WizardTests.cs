@@ -12,17 +12,13 @@ namespace QuadeRio.Tests
     public class WizardTests : IDisposable
     {
         private Wizard shown;
-        private readonly string temp = Path.Combine(Path.GetTempPath(), "quaderio-" + Guid.NewGuid().ToString("N").Substring(0, 8));
-
-        public WizardTests()
-        {
-            Directory.CreateDirectory(temp);
-        }
+        private readonly string temp = Ui.TempFolder();
 
         public void Dispose()
         {
             if (shown != null)
                 shown.Dispose();
+            Directory.Delete(temp, true);
         }
 
         /// <summary>The main window, opened on the test's own thread, which runs its messages.</summary>
@@ -79,7 +75,7 @@ namespace QuadeRio.Tests
         /// <summary>Selects a tree node for the notes export and waits for its scan.</summary>
         private void SelectNotes()
         {
-            Browse(Ui.MailTree());
+            Browse(Ui.MailTree(temp));
             TreeNode node = Tree.Nodes.Add(Ui.Win(NotesFile()), "Notes");
             Tree.SelectedNode = node;
             WaitForScan();
@@ -97,7 +93,7 @@ namespace QuadeRio.Tests
         [Fact]
         public void BrowseShowsTheFolderAndItsMailFolders()
         {
-            string root = Ui.MailTree();
+            string root = Ui.MailTree(temp);
             Browse(root);
             TreeNode top = Assert.Single(Tree.Nodes.Cast<TreeNode>());
             Assert.Equal(Ui.Win(root), top.Name);
@@ -160,7 +156,7 @@ namespace QuadeRio.Tests
         [Fact]
         public void ConvertWithNothingCheckedSaysSoAndWithTheRootCheckedOpensTheDialog()
         {
-            string root = Ui.MailTree();
+            string root = Ui.MailTree(temp);
             Browse(root);
             using (Answerer answers = new Answerer())
             {
@@ -178,7 +174,7 @@ namespace QuadeRio.Tests
         [Fact]
         public void CollectCheckedPathsKeepsCheckedNodesOnly()
         {
-            string root = Ui.MailTree();
+            string root = Ui.MailTree(temp);
             Browse(root);
             Assert.Empty((List<string>)Ui.Call(wizard, "CollectCheckedPaths", Tree.Nodes));
             Tree.Nodes[0].Nodes["Inbox"].Checked = true;
