@@ -44,8 +44,9 @@ namespace QuadeRio
             int slash = path.LastIndexOf('\\');
             if (slash != -1 && path.LastIndexOf('.') > slash)
                 path = path.Substring(0, slash);
+            string name = SaveFileDialog.FileName.Substring(SaveFileDialog.FileName.LastIndexOf('\\') + 1);
             if (pstFile)
-                path += ResourceGlobal.strBackSlash + SaveFileDialog.FileName.Substring(SaveFileDialog.FileName.LastIndexOf('\\') + 1) + ResourceGlobal.strPSTExtensionDot;
+                path += ResourceGlobal.strBackSlash + (name.EndsWith(ResourceGlobal.strPSTExtensionDot) ? name : name + ResourceGlobal.strPSTExtensionDot);
             OutputPathTextBox.Text = path;
         }
 
@@ -194,7 +195,7 @@ namespace QuadeRio
         /// item; a folder gives each mail file in it, then each subfolder holding mail below it,
         /// into a matching PST subfolder (format 0) or directory. Every item converted or failed is
         /// recorded for the report. In demo mode at most 25 messages of a folder are taken, and the
-        /// exports whose notice says so stop after five folders.
+        /// exports whose notice says so stop after five folders that hold mail.
         /// </summary>
         private void ReadFolderStructure(int index, int formatCode, FolderInfo pstFolder, string destinationFolder, string sourcePath, string subFolderPath)
         {
@@ -203,13 +204,14 @@ namespace QuadeRio
             string[] subFolders = new string[0];
             if (Directory.Exists(sourcePath))
             {
-                bool fiveFolderLimit = formatCode <= 2 || formatCode == 5 || formatCode == 6;
-                if (blDemo && !WizardForm.blFullTrialSaving && fiveFolderLimit && processedNodeCount >= 5)
-                    return;
-                processedNodeCount++;
                 foreach (string file in Directory.GetFiles(sourcePath))
                     if (file.ToLower().EndsWith(".eml") || file.ToLower().EndsWith(".msg"))
                         mails.Add(file.Replace('/', '\\'));
+                bool fiveFolderLimit = formatCode <= 2 || formatCode == 5 || formatCode == 6;
+                if (mails.Count > 0 && blDemo && !WizardForm.blFullTrialSaving && fiveFolderLimit && processedNodeCount >= 5)
+                    return;
+                if (mails.Count > 0)
+                    processedNodeCount++;
                 mails.Sort(StringComparer.OrdinalIgnoreCase);
                 subFolders = Directory.GetDirectories(sourcePath);
                 Array.Sort(subFolders, StringComparer.OrdinalIgnoreCase);

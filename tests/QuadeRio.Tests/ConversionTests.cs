@@ -203,6 +203,7 @@ namespace QuadeRio.Tests
             Directory.Delete(output, true);
             Run(Open(root), 6, output);
             Assert.Equal(25, Directory.GetFiles(Out("Big")).Length);
+            Assert.True(File.Exists(Out("Sent Items/d.txt")));
             Assert.Empty(Directory.GetFiles(Out("Spam")));
             Assert.Equal(30, Directory.GetFiles(Path.Combine(root, "Big")).Length);
         }
