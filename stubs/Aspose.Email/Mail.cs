@@ -11,12 +11,9 @@ namespace Aspose.Email
     /// <summary>Leaves the library unlicensed: the stream is read and no key is made.</summary>
     public class License
     {
-        public bool IsLicensed { get; private set; }
-
         public void SetLicense(Stream stream)
         {
             new StreamReader(stream).ReadToEnd();
-            IsLicensed = false;
         }
     }
 
