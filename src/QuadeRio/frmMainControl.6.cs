@@ -213,7 +213,7 @@ namespace QuadeRio
                 if (mails.Count > 0)
                     processedNodeCount++;
                 mails.Sort(StringComparer.OrdinalIgnoreCase);
-                subFolders = Directory.GetDirectories(sourcePath);
+                subFolders = Array.ConvertAll(Directory.GetDirectories(sourcePath), p => p.Replace('/', '\\'));
                 Array.Sort(subFolders, StringComparer.OrdinalIgnoreCase);
             }
             else
@@ -252,7 +252,7 @@ namespace QuadeRio
                             {
                                 if (mboxWriter != null)
                                     mboxWriter.Dispose();
-                                mboxWriter = new MboxrdStorageWriter(target, true);
+                                mboxWriter = new MboxrdStorageWriter(target, processedFiles.Contains(target));
                                 GlobalFolderName = target;
                             }
                             mboxWriter.WriteMessage(mail);
@@ -290,18 +290,18 @@ namespace QuadeRio
             }
             foreach (string folder in subFolders)
             {
-                string name = folder.Substring(folder.Replace('/', '\\').LastIndexOf('\\') + 1);
+                string name = folder.Substring(folder.LastIndexOf('\\') + 1);
                 bool holdsMail = false;
                 foreach (string file in Directory.GetFiles(folder, "*.*", SearchOption.AllDirectories))
                     holdsMail |= file.ToLower().EndsWith(".eml") || file.ToLower().EndsWith(".msg");
                 if (IsCancelled || !holdsMail)
                     continue;
                 if (formatCode == 0)
-                    ReadFolderStructure(index, formatCode, pstFolder.GetSubFolder(name, true) ?? pstFolder.AddSubFolder(name), destinationFolder, folder.Replace('/', '\\'), subFolderPath + "\\" + name);
+                    ReadFolderStructure(index, formatCode, pstFolder.GetSubFolder(name, true) ?? pstFolder.AddSubFolder(name), destinationFolder, folder, subFolderPath + "\\" + name);
                 else
                 {
                     Directory.CreateDirectory(destinationFolder + "\\" + name);
-                    ReadFolderStructure(index, formatCode, pstFolder, destinationFolder + "\\" + name, folder.Replace('/', '\\'), subFolderPath + "\\" + name);
+                    ReadFolderStructure(index, formatCode, pstFolder, destinationFolder + "\\" + name, folder, subFolderPath + "\\" + name);
                 }
             }
         }
