@@ -1,7 +1,8 @@
 // Stand-in for SautinSoft.UseOffice, which drives Microsoft Word (a host program that is not
 // here). Word is taken as present; an HTML file becomes a .docx through DocumentFormat.OpenXml,
-// or a .doc written as RTF, which Word opens as a document. Each paragraph of the HTML's text
-// becomes one paragraph. Only the members that QuadeRio calls are here.
+// or a .doc written as RTF, which Word opens as a document. Each paragraph of the HTML's body
+// text becomes one paragraph; the head shows no text, as in Word. Only the members that
+// QuadeRio calls are here.
 using System.IO;
 using System.Net;
 using System.Text;
@@ -37,7 +38,7 @@ namespace SautinSoft
             if (!wordOpen)
                 return 1;
             string html = File.ReadAllText(inputFile);
-            html = Regex.Replace(html, "<(script|style)[^>]*>.*?</\\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
+            html = Regex.Replace(html, "<(head|script|style)\\b[^>]*>.*?</\\1>", "", RegexOptions.Singleline | RegexOptions.IgnoreCase);
             html = Regex.Replace(html, "<br\\s*/?>|</(p|div|tr|h[1-6]|li)>", "\n", RegexOptions.IgnoreCase);
             string[] paragraphs = WebUtility.HtmlDecode(Regex.Replace(html, "<[^>]+>", "")).Split('\n');
             if (direction == eDirection.HTML_to_DOCX)

@@ -116,6 +116,7 @@ namespace QuadeRio.Tests
                 case 8:
                     using (WordprocessingDocument document = WordprocessingDocument.Open(Out("Inbox/a.docx"), false))
                     {
+                        Assert.StartsWith("From: ", document.MainDocumentPart.Document.Body.Elements<DocumentFormat.OpenXml.Wordprocessing.Paragraph>().First().InnerText);
                         Assert.Contains("Hello plain", document.MainDocumentPart.Document.Body.InnerText);
                         Assert.Contains("Plain body here", document.MainDocumentPart.Document.Body.InnerText);
                     }
@@ -125,6 +126,8 @@ namespace QuadeRio.Tests
                     Assert.Contains("Hello plain", text);
                     Assert.Contains("alice@example.com", text);
                     Assert.Contains("Plain body here", text);
+                    if (format == 7)
+                        Assert.StartsWith("From: ", text.Split('\n')[1]);
                     break;
             }
             Assert.True(File.Exists(Out("Inbox/b" + extension)));
