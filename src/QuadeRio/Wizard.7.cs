@@ -132,7 +132,7 @@ namespace QuadeRio
             if (path.ToLower().EndsWith(".eml") || path.ToLower().EndsWith(".msg"))
             {
                 MailMessage mail = MailMessage.Load(path);
-                addressTextBox.Text = "From: " + mail.From + "\r\nTo: " + mail.To + "\r\nDate: " + mail.Date + "\r\nSubject: " + mail.Subject;
+                addressTextBox.Text = frmMainControl.MessageHeader(mail, "\r\n");
                 foreach (Attachment attachment in mail.Attachments)
                     itemList.Items.Add(attachment.Name);
                 previewBrowser.DocumentText = mail.HtmlBody ?? "<pre>" + WebUtility.HtmlEncode(mail.Body) + "</pre>";

@@ -178,7 +178,7 @@ namespace QuadeRio
             return processedFiles.Count > 0 ? processedFiles[0].ToString() : GetReportPath(outputPath);
         }
 
-        private static string MessageHeader(MailMessage mail, string lineBreak)
+        internal static string MessageHeader(MailMessage mail, string lineBreak)
         {
             return "From: " + mail.From + lineBreak + "To: " + mail.To + lineBreak + "Date: " + mail.Date + lineBreak + "Subject: " + mail.Subject;
         }
