@@ -10,7 +10,8 @@ namespace EmbeddedResources
     class EmbeddedAssemblyLoader
     {
         /// <summary>
-        /// Set once in the static constructor; ResolveHandler answers resource requests from it.
+        /// Set once in the static constructor; ResolveHandler answers resource requests from it and
+        /// OnAssemblyResolve hands it out again.
         /// </summary>
         private static readonly Assembly embeddedAssembly;
 
@@ -63,12 +64,17 @@ namespace EmbeddedResources
             // the embedded stream.
             if (args.Name.StartsWith(resourceName))
             {
-                Stream resourceStream = currentAssembly.GetManifestResourceStream(resourceName);
-                // The 97L argument is passed on to ByteStreamHelper as it stands.
-                byte[] rawAssembly = ByteStreamHelper.ReadBytes(97L, resourceStream);
+                // Once loaded, the same assembly answers every later request.
+                if (embeddedAssembly != null)
+                    return embeddedAssembly;
+                using (Stream resourceStream = currentAssembly.GetManifestResourceStream(resourceName))
+                {
+                    // The 97L argument is passed on to ByteStreamHelper as it stands.
+                    byte[] rawAssembly = ByteStreamHelper.ReadBytes(97L, resourceStream);
 
-                // load from embedded content.
-                return Assembly.Load(rawAssembly);
+                    // load from embedded content.
+                    return Assembly.Load(rawAssembly);
+                }
             }
 
             // else leave the assembly resolution to another manager...
