@@ -38,7 +38,7 @@ namespace QuadeRio
         public const string strTMPFolderClassAppointment = "IPF.Appointment";
 
         public const string strConvSuccessfullyMsg = "Conversion completed successfully.";
-        public const string strConvPartiallyMsg = "Conversion was stopped; the messages converted so far are kept.";
+        public const string strConvPartiallyMsg = "Conversion was stopped or some items failed; the items converted so far are kept.";
         public const string strSavedMessage = "\n\nSaved to: ";
         public const string strPSTMessage = " (one storage file per mailbox)";
         public const string strInfoText1 = "Demo version: at most 25 messages of each folder were saved. Please purchase the full version to save every message.";

@@ -12,8 +12,8 @@ namespace QuadeRio
         /// <summary>
         /// Converts each entry of srcMboxFiles into the data file(s). Without directory mode, one
         /// storage file is created at the output path. With it, a new file is opened whenever the
-        /// mailbox name taken from the source path changes. A failure on one entry is swallowed and
-        /// the loop moves on. A failure outside the loop shows the exception message and stops the
+        /// mailbox name taken from the source path changes. A failure on one entry is recorded for
+        /// the report and the loop moves on. A failure outside the loop shows the exception message and stops the
         /// progress display.
         /// </summary>
         private void ExportMboxFiles()
@@ -486,9 +486,9 @@ namespace QuadeRio
                         //Read original File structure based on original folders hierarchy
                         ReadFolderStructure(i, 0, fTmp, "", srcMboxFiles[i].ToString(), "");
                     }
-                    catch
+                    catch (Exception ex)
                     {
-                        //Do nothing
+                        failedFiles.Add(srcMboxFiles[i] + ": " + ex.Message);
                     }
 
                     // The index advances even when the body threw, so one bad entry never stalls
@@ -509,8 +509,9 @@ namespace QuadeRio
                     strFinalDisplayMsg = strFinalDisplayMsg.Substring(0, strFinalDisplayMsg.Length);
                     strFinalDisplayMsg += ResourceGlobal.strPSTMessage;
                 }
-                // A cancelled run is reported as partial. Files already written are kept.
-                if (IsCancelled == false)
+                // A cancelled run, or one where an item failed, is reported as partial. Files
+                // already written are kept.
+                if (IsCancelled == false && failedFiles.Count == 0)
                     strFinalDisplayMsg = ResourceGlobal.strConvSuccessfullyMsg + ResourceGlobal.strSavedMessage + strFinalDisplayMsg;
                 else
                     strFinalDisplayMsg = ResourceGlobal.strConvPartiallyMsg + ResourceGlobal.strSavedMessage + strFinalDisplayMsg;

@@ -80,11 +80,10 @@ namespace QuadeRio
 							if(strDestinationDirectory.Length>5)
 							{
 								// The same "Files" ending test is applied to the destination root.
-								// Replace strips all occurrences of "Files" in the whole output
-								// path, including any in OutputPathTextBox.Text.
+								// Only that trailing "Files" is cut off.
 								string strTemp=strDestinationDirectory.Substring(strDestinationDirectory.Length-5,5);
 								if(strTemp=="Files")
-									strDestinationDirectory=strDestinationDirectory.Replace("Files","");
+									strDestinationDirectory=strDestinationDirectory.Substring(0,strDestinationDirectory.Length-5);
 							}
 							// CreateDirectory errors here are swallowed. A failed root creation
 							// lets the loop continue and fail later inside ReadFolderStructure or
@@ -118,13 +117,12 @@ namespace QuadeRio
 						// empty.
 						strInnerDirectoryStructure = srcMboxFiles[i].ToString().Substring(intSrcDirLength+1);						
 						// Only a path longer than five characters is checked for a trailing
-						// "Files". Replace then removes every occurrence of "Files" in the string,
-						// not only the trailing one.
+						// "Files", and only that trailing one is cut off.
 						if(strInnerDirectoryStructure.Length>5)
 						{
 							string strTemp=strInnerDirectoryStructure.Substring(strInnerDirectoryStructure.Length-5,5);
 							if(strTemp=="Files")
-								strInnerDirectoryStructure=strInnerDirectoryStructure.Replace("Files","");
+								strInnerDirectoryStructure=strInnerDirectoryStructure.Substring(0,strInnerDirectoryStructure.Length-5);
 						}
 					}
 					catch
@@ -314,7 +312,7 @@ namespace QuadeRio
 							{
 								string strTemp=strDestinationDirectory.Substring(strDestinationDirectory.Length-5,5);
 								if(strTemp=="Files")
-									strDestinationDirectory=strDestinationDirectory.Replace("Files","");
+									strDestinationDirectory=strDestinationDirectory.Substring(0,strDestinationDirectory.Length-5);
 							}
 							if(!Directory.Exists(strDestinationDirectory))
 							{
@@ -345,7 +343,7 @@ namespace QuadeRio
 						{
 							string strTemp=strInnerDirectoryStructure.Substring(strInnerDirectoryStructure.Length-5,5);
 							if(strTemp=="Files")
-								strInnerDirectoryStructure=strInnerDirectoryStructure.Replace("Files","");
+								strInnerDirectoryStructure=strInnerDirectoryStructure.Substring(0,strInnerDirectoryStructure.Length-5);
 						}
 					}
 					catch
@@ -519,7 +517,7 @@ namespace QuadeRio
 						{
 							string strTemp = strInnerDirectoryStructure.Substring(strInnerDirectoryStructure.Length - 5, 5);
 							if (strTemp == "Files")
-								strInnerDirectoryStructure = strInnerDirectoryStructure.Replace("Files", "");
+								strInnerDirectoryStructure = strInnerDirectoryStructure.Substring(0, strInnerDirectoryStructure.Length - 5);
 						}
 					}
 					catch
@@ -618,6 +616,11 @@ namespace QuadeRio
 			}
 			catch(System.Exception ex)
 			{
+				if(mboxWriter != null)
+				{
+					mboxWriter.Dispose();
+					mboxWriter = null;
+				}
 				MessageBox.Show(ex.Message);
 			}
 		}
@@ -682,14 +685,14 @@ namespace QuadeRio
 					string strInnerDirectoryStructure=string.Empty;
 					try
 					{
-						// The relative path loses every "Files" substring when it ends in "Files".
+						// The relative path loses its trailing "Files".
 						// A failure to cut it leaves it empty, so the output goes into the root.
 						strInnerDirectoryStructure = srcMboxFiles[i].ToString().Substring(intSrcDirLength+1);						
 						if(strInnerDirectoryStructure.Length>5)
 						{
 							string strTemp = strInnerDirectoryStructure.Substring(strInnerDirectoryStructure.Length - 5, 5);
 							if (strTemp == "Files")
-								strInnerDirectoryStructure = strInnerDirectoryStructure.Replace("Files", "");
+								strInnerDirectoryStructure = strInnerDirectoryStructure.Substring(0, strInnerDirectoryStructure.Length - 5);
 						}
 					}
 					catch

@@ -107,6 +107,7 @@ namespace QuadeRio
                 str = str + " ";
             }
 
+            g.Dispose();
             this.Text = str + this.Text.Trim();
         }
       

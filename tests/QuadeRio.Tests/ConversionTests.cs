@@ -195,6 +195,23 @@ namespace QuadeRio.Tests
             XElement sent = XElement.Load(Path.Combine(output, "Sent Items.pst"));
             Assert.EndsWith(" - Sent Items", (string)sent.Attribute("displayName"));
             Assert.Equal("Sent one", sent.Descendants("Message").Single().Attribute("subject").Value);
+            // The chosen folder alone has no mailbox below it: that entry fails, and the run says so.
+            dialog = Open(root);
+            Ui.Get<CheckBox>(dialog, "DirectoryModeCheckBox").Checked = true;
+            List<string> messages = Run(dialog, 0, Path.Combine(temp, "each"));
+            Assert.StartsWith("Conversion was stopped or some items failed", messages[0]);
+            string[] report = File.ReadAllLines(Path.Combine(temp, "each", "QuadeRio report.txt"));
+            Assert.Equal("Failed: 1", report[1]);
+            Assert.StartsWith("  " + Ui.Win(root) + ": ", report[2]);
+        }
+
+        [Fact]
+        public void AFailedMboxExportStillClosesItsFile()
+        {
+            Directory.CreateDirectory(Out("Inbox"));
+            File.WriteAllText(Out("Inbox/Sub"), "a file where the Sub folder goes");
+            Assert.Single(Run(Open(root), 4, output));
+            Assert.Contains("Subject: Hello html", File.ReadAllText(Out("Inbox/Inbox.mbox")));
         }
 
         [Fact]
