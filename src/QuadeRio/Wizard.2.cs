@@ -14,9 +14,10 @@ namespace QuadeRio
         /// </summary>
         public void CreateVcfFile(string strFileName)
         {
-            // Every exception is swallowed by the empty catch, so a missing input, an unparsable
-            // stamp or a write error simply ends the conversion with no message, and the caller
-            // cannot tell a partial output file from a complete one.
+            // A missing input or a write error ends the conversion: the catch closes both files,
+            // keeping what was written, and passes the exception on to the caller.
+            StreamWriter objVCFFile = null;
+            StreamReader objMBXFile = null;
             try
             {
                 //check the temporary folder.
@@ -31,15 +32,13 @@ namespace QuadeRio
                     File.Delete(strTempPath);
                 }
                 //create a filestream for temp file object
-                StreamWriter objVCFFile = new StreamWriter(strTempPath, false, Encoding.UTF8);
+                objVCFFile = new StreamWriter(strTempPath, false, Encoding.UTF8);
                 //create a streamreader for mbx file
-                StreamReader objMBXFile = new StreamReader(strFileName);
+                objMBXFile = new StreamReader(strFileName);
                 //declare a string
                 string strLine = string.Empty;
 
-                // Any open stream objects are only closed on the normal path below; if an
-                // exception is thrown inside this block, the empty catch is reached before either
-                // Close call runs.
+                // Both files are closed on the normal path below, or by the catch on a failure.
                 if (objMBXFile != null)
                 {
 
@@ -301,15 +300,16 @@ namespace QuadeRio
                             strTemp += StringTable.Get(3507);
                             strTemp += "\r\n";
 
-                            // These Write calls use the (string, int) overload, which formats the
-                            // string and passes the number as an argument; they do not limit the
-                            // output to that many characters.
+                            // The Write calls with a number use the (string, int) overload, which
+                            // formats the string and passes the number as an argument; they do not
+                            // limit the output to that many characters. Values from the input are
+                            // written with the plain overload, so a brace in them is kept as text.
                             objVCFFile.Write(StringTable.Get(2513), 43);
                             objVCFFile.Write("\r\n", 2);
                             if (sRevision.Length > 0)
                             {
                                 objVCFFile.Write(StringTable.Get(2600), 6);
-                                objVCFFile.Write(sRevision, sRevision.Length);
+                                objVCFFile.Write(sRevision);
                                 objVCFFile.Write("\r\n", 2);
                             }
                             objVCFFile.Write("NICKNAME:", 9);
@@ -321,11 +321,11 @@ namespace QuadeRio
                             {
                                 if (sFamilyName.Length > 0)
                                 {
-                                    objVCFFile.Write(sFamilyName, sFamilyName.Length);
+                                    objVCFFile.Write(sFamilyName);
                                     objVCFFile.Write(StringTable.Get(3526), 2);
                                 }
                                 if (sGivenName.Length > 0)
-                                    objVCFFile.Write(sGivenName, sGivenName.Length);
+                                    objVCFFile.Write(sGivenName);
                             }
                             else if (sEmail.Length > 0)
                             {
@@ -333,16 +333,16 @@ namespace QuadeRio
                                 if (nPos != -1)
                                 {
                                     string strTempNickname = sEmail.Substring(0, nPos);
-                                    objVCFFile.Write(strTempNickname, strTempNickname.Length);
+                                    objVCFFile.Write(strTempNickname);
                                 }
                                 else
-                                    objVCFFile.Write(sEmail, sEmail.Length);
+                                    objVCFFile.Write(sEmail);
                             }
                             objVCFFile.Write("\r\n", 2);
                             if (sEmail.Length > 0)
                             {
                                 objVCFFile.Write(StringTable.Get(3531), 4);
-                                objVCFFile.Write(sEmail, sEmail.Length);
+                                objVCFFile.Write(sEmail);
                                 objVCFFile.Write("\r\n", 2);
                             }
 
@@ -360,7 +360,7 @@ namespace QuadeRio
                             objVCFFile.Write(chQuote.ToString(), 1);
                             objVCFFile.Write("\r\n", 2);
                             objVCFFile.Write("\r\n", 2);
-                            objVCFFile.Write(strTemp, strTemp.Length);
+                            objVCFFile.Write(strTemp);
                             objVCFFile.Write("\r\n", 2);
 
                         }
@@ -458,10 +458,7 @@ namespace QuadeRio
                                         if (nTokenPosition != -1)
                                         {
                                             strMonth = strUpdatedTime.Substring(0, nTokenPosition);
-                                            // A month part longer than two characters is replaced
-                                            // by the first two characters of the year, not of the
-                                            // month.
-                                            if (strMonth.Length > 2) strMonth = strYear.Substring(0, 2);
+                                            if (strMonth.Length > 2) strMonth = strMonth.Substring(0, 2);
                                             strUpdatedTime = strUpdatedTime.Remove(0, nTokenPosition + 1);
                                         }
                                         nTokenPosition = strUpdatedTime.IndexOf(' ', 0);
@@ -471,6 +468,8 @@ namespace QuadeRio
                                             if (strDate.Length > 2) strDate = strDate.Substring(0, 2);
                                             strUpdatedTime = strUpdatedTime.Remove(0, nTokenPosition + 1);
                                         }
+                                        else
+                                            strDate = strUpdatedTime;
                                         nTokenPosition = strUpdatedTime.IndexOf(':', 0);
                                         if (nTokenPosition != -1)
                                         {
@@ -487,9 +486,13 @@ namespace QuadeRio
                                             strSecond = strUpdatedTime;
                                             if (strSecond.Length > 2) strSecond = strSecond.Substring(0, 2);
                                         }
-                                        // A missing part stays an empty string and Convert.ToInt32
-                                        // throws on it, as it does on non-digits; the exception
-                                        // ends the whole conversion through the outer catch.
+                                        // A stamp with no time part gets midnight. A missing date
+                                        // part stays an empty string and Convert.ToInt32 throws on
+                                        // it, as it does on non-digits; the exception ends the
+                                        // whole conversion through the outer catch.
+                                        if (strHour.Length <= 0) strHour = "0";
+                                        if (strMin.Length <= 0) strMin = "0";
+                                        if (strSecond.Length <= 0) strSecond = "0";
                                         int nYear = Convert.ToInt32(strYear);
                                         int nMonth = Convert.ToInt32(strMonth);
                                         int nDate = Convert.ToInt32(strDate);
@@ -500,10 +503,9 @@ namespace QuadeRio
                                         // DateTime also throws for out-of-range parts, such as
                                         // month 13 or day 31 in a 30-day month.
                                         DateTime d = new DateTime(nYear, nMonth, nDate, nHour, nMin, nSec);
-                                        // The hh pattern is the 12-hour clock, so 14:07:09 becomes
-                                        // "20120305T020709Z"; the Z is a literal and no time-zone
-                                        // conversion is done.
-                                        string strFinalRev = d.ToString("yyyyMMddThhmmssZ");
+                                        // 14:07:09 becomes "20120305T140709Z"; the Z is a literal
+                                        // and no time-zone conversion is done.
+                                        string strFinalRev = d.ToString("yyyyMMddTHHmmssZ");
                                         //convert the string for REV
                                         sRevision = strFinalRev;
                                         strLine = strLine.Replace("-", "");
@@ -644,6 +646,11 @@ namespace QuadeRio
             }//end of try
             catch
             {
+                if (objMBXFile != null)
+                    objMBXFile.Close();
+                if (objVCFFile != null)
+                    objVCFFile.Close();
+                throw;
             }
         }
     }

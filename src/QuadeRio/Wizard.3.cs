@@ -316,6 +316,10 @@ namespace QuadeRio
 
                                             cnt++;
 
+                                            // A card that cannot be read is left out, giving its
+                                            // number back, and the scan goes on with the next one.
+                                            try
+                                            {
                                             Aspose.Email.Outlook.MapiContact cont = Aspose.Email.Outlook.MapiContact.FromVCard(TotalPath2, Encoding.UTF8);
 
                                             string FullName = cont.NameInfo.DisplayName;
@@ -632,6 +636,11 @@ namespace QuadeRio
                                                 RefreshGridRow(0, 0, 0);
 
                                                 PaintEditTB = true;
+                                            }
+                                            }
+                                            catch
+                                            {
+                                                cnt--;
                                             }
                                         }
                                     }

@@ -74,9 +74,9 @@ namespace QuadeRio {
 		public void MakeTreeViewMenu(FolderInfo folderInfo, PersonalStorage pst, TreeNodeCollection node, int nodepos) {
 			int y = 0;
 			// Counts the existing children of node by indexing until the indexer throws; nodepos
-			// ends as the last valid index. With 30 or more children, nodepos keeps its passed-in
-			// value, and with none, y - 1 gives -1 and the later node[nodepos] throws.
-			while (y < 30) {
+			// ends as the last valid index. With none, y - 1 gives -1 and the later node[nodepos]
+			// throws.
+			while (y <= node.Count) {
 				try {
 					string s = node[y].Text;
 					y++;

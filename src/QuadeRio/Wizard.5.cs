@@ -102,17 +102,17 @@ namespace QuadeRio
 			{
 				int width = this.Width - this.formWidth;
 				DataGridView grid = this.contactGrid;
-				grid.Width = grid.Width + width;
+				grid.Width = this.gridWidth + width;
 				Panel panel = this.rightPanel;
-				panel.Width = panel.Width + width;
+				panel.Width = this.originalSidePanelWidth + width;
 				WebBrowser webBrowser = this.previewBrowser;
-				webBrowser.Width = webBrowser.Width + width;
+				webBrowser.Width = this.browserWidth + width;
 				ListBox listBox = this.itemList;
-				listBox.Width = listBox.Width + width;
+				listBox.Width = this.listBoxWidth + width;
 				Panel panel1 = this.contentPanel;
-				panel1.Width = panel1.Width + width;
+				panel1.Width = this.leftPanelWidth + width;
 				TabControl tabControl = this.mainTabs;
-				tabControl.Width = tabControl.Width + width;
+				tabControl.Width = this.originalTabWidth + width;
 				TextBox textBox = this.addressTextBox;
 				Point location = this.addressTextBox.Location;
 				textBox.Location = new Point(this.originalTextBoxX + width, location.Y);
@@ -386,10 +386,10 @@ namespace QuadeRio
 
 		private void AskFullTrialSaving(object sender, EventArgs e)
 		{
-			if (this.loadThread != null)
+			if (this.loadThread != null && this.loadThread.IsAlive)
 			{
-				// The loader thread is paused while the modal question is shown, then resumed.
-				// Suspend and Resume throw if the thread is not running.
+				// A running loader thread is paused while the modal question is shown, then
+				// resumed; a finished one is left alone.
 				this.loadThread.Suspend();
 			}
 			DialogResult dialogResult = MessageBox.Show(StringTable.Get(11238), this.messageBoxCaption, MessageBoxButtons.YesNo, MessageBoxIcon.Question);
@@ -401,7 +401,7 @@ namespace QuadeRio
 			{
 				this.fullTrialSavingChosen = false;
 			}
-			if (this.loadThread != null)
+			if (this.loadThread != null && this.loadThread.IsAlive)
 			{
 				this.loadThread.Resume();
 			}

@@ -85,11 +85,12 @@ namespace QuadeRio
         /// </summary>
         public MapiNote CreateNoteVcfFile(string strFileName, int iItemNo)
         {
+            StreamReader sr = null;
             try
             {
                 MapiNote rval = null;
                 int iCurrentItem = 0;
-                StreamReader sr = new StreamReader(strFileName);
+                sr = new StreamReader(strFileName);
                 string str = string.Empty;
                 if (sr != null)
                 {
@@ -347,7 +348,8 @@ namespace QuadeRio
             }
             catch
             {
-
+                if (sr != null)
+                    sr.Close();
             }
             return null;
         }
@@ -358,11 +360,12 @@ namespace QuadeRio
         /// </summary>
         public MapiTask CreateTaskVcfFile(string strFileName, int iItemNo)
         {
+            StreamReader sr = null;
             try
             {
                 MapiTask rval = null;
                 int iCurrentItem = 0;
-                StreamReader sr = new StreamReader(strFileName);
+                sr = new StreamReader(strFileName);
                 string str = string.Empty;
                 if (sr != null)
                 {
@@ -427,8 +430,8 @@ namespace QuadeRio
                             { }
                             if (bCategory && !bFoundCat)
                             {
-                                // Row order fixes the switch cases below: 1 is the start date, 2
-                                // is the due date, 3 is the subject and 4 is the owner text.
+                                // Row order fixes the switch cases below: 1 is the due date, 2
+                                // (DTSTART) is the start date, 3 is the subject and 4 is the owner text.
                                 string[][] rgArrays =
                                     new string[][] {
 													new string[] {"SOMMAIRE;VALUE=3D", "\r\n" },
@@ -533,9 +536,9 @@ namespace QuadeRio
                                                         // Row 0 is parsed as a date but assigned to neither
                                                         // field.
                                                         if (i == 1)
-                                                            dtStart = dtDateTimeVCF;
-                                                        else if (i == 2)
                                                             dtDue = dtDateTimeVCF;
+                                                        else if (i == 2)
+                                                            dtStart = dtDateTimeVCF;
                                                         break;
                                                     }
                                             }
@@ -569,7 +572,8 @@ namespace QuadeRio
             }
             catch
             {
-
+                if (sr != null)
+                    sr.Close();
             }
             return null;
         }

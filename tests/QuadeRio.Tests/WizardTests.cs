@@ -132,6 +132,14 @@ namespace QuadeRio.Tests
                 Assert.Equal(1, answers.Count);
             }
             Assert.True(Ui.Get<bool>(wizard, "fullTrialSavingChosen"));
+            // A click that arrives after the scan has ended still just asks.
+            Browse(Ui.MailTree(temp));
+            using (Answerer answers = new Answerer("No"))
+            {
+                Ui.Call(wizard, "AskFullTrialSaving", null, EventArgs.Empty);
+                Assert.Equal(1, answers.Count);
+            }
+            Assert.False(Ui.Get<bool>(wizard, "fullTrialSavingChosen"));
         }
 
         [Fact]
@@ -194,6 +202,7 @@ namespace QuadeRio.Tests
         public void ResizingKeepsTheLayout()
         {
             int grid = Grid.Width, box = Ui.Get<TextBox>(wizard, "addressTextBox").Left, width = wizard.Width;
+            wizard.Width = width + 100;
             wizard.Width = width + 200;
             Assert.Equal(grid + 200, Grid.Width);
             Assert.Equal(box + 200, Ui.Get<TextBox>(wizard, "addressTextBox").Left);
@@ -220,7 +229,7 @@ namespace QuadeRio.Tests
         public void TaskReaderReadsDatesSubjectAndOwner()
         {
             string path = Path.Combine(temp, "tasks.vcf");
-            File.WriteAllLines(path, new[] { "BEGIN:VCARD", "SUMMARIES", "EXTENDED-PROPERTIES;AMI-TASKSTATUS=2024-01-02 09:00:00", "DTSTART:2024-01-09 17:00:00", "TEXTE;VALUE= 3DWrite report", "ETAT;VALUE=3DBob", "END:VCARD", "BEGIN:VCARD", "SUMMARIES", "END:VCARD" });
+            File.WriteAllLines(path, new[] { "BEGIN:VCARD", "SUMMARIES", "EXTENDED-PROPERTIES;AMI-TASKSTATUS=2024-01-09 17:00:00", "DTSTART:2024-01-02 09:00:00", "TEXTE;VALUE= 3DWrite report", "ETAT;VALUE=3DBob", "END:VCARD", "BEGIN:VCARD", "SUMMARIES", "END:VCARD" });
             Assert.Null(wizard.CreateTaskVcfFile(path, -1));
             Assert.Equal(2, Ui.Get<int>(wizard, "iTotalTasks"));
             MapiTask task = wizard.CreateTaskVcfFile(path, 0);
@@ -253,6 +262,11 @@ namespace QuadeRio.Tests
             Assert.Contains("NICKNAME:", written);
             Assert.Contains("END:VCARD", written);
             Assert.DoesNotContain("stale", written);
+            // A failure is passed on, and what was written before it stays in the file.
+            Assert.Throws<FileNotFoundException>(() => wizard.CreateVcfFile(Ui.Win(Path.Combine(temp, "missing.vcf"))));
+            File.WriteAllLines(path, new[] { "VERSION:2.1", "BEGIN:VCARD" });
+            Assert.ThrowsAny<Exception>(() => wizard.CreateVcfFile(Ui.Win(path)));
+            Assert.Contains("END:VCARD", File.ReadAllText(Path.Combine(Path.GetTempPath(), "TempVCF.Vcf")));
         }
 
         [Fact]
