@@ -17,10 +17,10 @@ namespace QuadeRio
 	{
 		/// <summary>
 		/// Reads strFileName line by line. With iItemNo -1 it writes every event block to
-		/// TempCalendarFile1.vcf in the temp folder, sets iTotalCalendars to the number written and
+		/// TempCalendarFile1.vcf in the temp folder, sets iTotalCalendars to the number of events and
 		/// returns null. With any other value it stops at the event whose zero-based position
 		/// equals iItemNo and returns it as a MapiCalendar. It returns null when that event is
-		/// never reached, and also when any exception escapes the outer block.
+		/// never reached or its block fails, and also when any exception escapes the outer block.
 		/// </summary>
 		public Aspose.Email.Outlook.MapiCalendar CreateCalendarVcfFile(string strFileName, int iItemNo)
 		{
@@ -68,16 +68,14 @@ namespace QuadeRio
 						try
 						{
 							string strTemp = string.Empty;
-							if (strTextLine.Length >= 9)
-								strTemp = strTextLine.Substring(0, 9);
+							if (strTextLine.Length >= 12)
+								strTemp = strTextLine.Substring(0, 12);
 							else
 								strTemp = strTextLine.Substring(0, strTextLine.Length);
 							try
 							{
-                                // strTemp holds at most the first nine characters, and
-                                // "BEGIN:VEVENT" is twelve characters long, so this comparison can
-                                // only match if strTemp was longer. As the code stands, the field
-                                // reset below never runs from this branch.
+                                // strTemp holds at most the first twelve characters, the length
+                                // of "BEGIN:VEVENT"; each event starts with its fields reset.
                                 if ((string.Equals(strTemp, "BEGIN:VEVENT", StringComparison.CurrentCultureIgnoreCase)))
                                 {
 									vRecurrence = false;
@@ -175,7 +173,7 @@ namespace QuadeRio
 									var index = strTemp.IndexOf("ACTION:", 0);
 									if (index != -1)
 									{
-										strTemp = strTemp.Remove(0, index + 18);
+										strTemp = strTemp.Remove(0, index + 7);
 										index = strTemp.IndexOf('"', 0);
 										if (index != -1)
 										{
@@ -188,7 +186,7 @@ namespace QuadeRio
 									index = strTemp.IndexOf("TRIGGER:", 0);
 									if (index != -1)
 									{
-										strTemp = strTemp.Remove(0, index + 9);
+										strTemp = strTemp.Remove(0, index + 8);
 										index = strTemp.IndexOf('"', 0);
 										if (index != -1)
 										{
@@ -200,7 +198,7 @@ namespace QuadeRio
 									index = strTemp.IndexOf("X-WR-ALARMUID:", 0);
 									if (index != -1)
 									{
-										strTemp = strTemp.Remove(0, index + 10);
+										strTemp = strTemp.Remove(0, index + 14);
 										index = strTemp.IndexOf('"', 0);
 										if (index != -1)
 										{
@@ -212,7 +210,7 @@ namespace QuadeRio
 									index = strTemp.IndexOf("DESCRIPTION:", 0);
 									if (index != -1)
 									{
-										strTemp = strTemp.Remove(0, index + 15);
+										strTemp = strTemp.Remove(0, index + 12);
 										index = strTemp.IndexOf('"', 0);
 										if (index != -1)
 										{
@@ -225,7 +223,7 @@ namespace QuadeRio
 									index = strTemp.IndexOf("UID:", 0);
 									if (index != -1)
 									{
-										strTemp = strTemp.Remove(0, index + 12);
+										strTemp = strTemp.Remove(0, index + 4);
 										index = strTemp.IndexOf('"', 0);
 										if (index != -1)
 										{
@@ -238,7 +236,7 @@ namespace QuadeRio
 									index = strTemp.IndexOf("DTSTAMP:", 0);
 									if (index != -1)
 									{
-										strTemp = strTemp.Remove(0, index + 13);
+										strTemp = strTemp.Remove(0, index + 8);
 										index = strTemp.IndexOf('"', 0);
 										if (index != -1)
 										{
@@ -255,11 +253,8 @@ namespace QuadeRio
 							try
 							{
                                 // An event block is emitted when the whole line equals
-                                // BEGIN:VEVENT. That is the start of the next event, so the fields
-                                // gathered so far belong to the previous event. The first
-                                // BEGIN:VEVENT therefore produces a block built from empty fields.
-                                // It still counts as item 0.
-                                if ((string.Equals(strTextLine, "BEGIN:VEVENT", StringComparison.CurrentCultureIgnoreCase)))
+                                // END:VEVENT, from the fields gathered since its BEGIN:VEVENT.
+                                if ((string.Equals(strTextLine, "END:VEVENT", StringComparison.CurrentCultureIgnoreCase)))
 								{
 									vRecurrence = false;
 									vAlarm = true;
@@ -333,12 +328,9 @@ namespace QuadeRio
 											mcalItem.Subject = strEmailSubject;
 											mcalItem.StartDate = beginDate;
 											mcalItem.EndDate = endDate;
-											// FindSystemTimeZoneById throws when the id is not a
-											// registered Windows time zone. That exception goes to
-											// the surrounding catch, the block is abandoned,
-											// iCalendarItemCount is not advanced and reading
-											// continues.
-											System.TimeZoneInfo tzi = System.TimeZoneInfo.FindSystemTimeZoneById("Asia/Manila");
+											// The dates are the local times read from the file, so
+											// the zone is this machine's own.
+											System.TimeZoneInfo tzi = System.TimeZoneInfo.Local;
 											Aspose.Email.Outlook.MapiCalendarTimeZone tz = new Aspose.Email.Outlook.MapiCalendarTimeZone(tzi);
 											mcalItem.StartDateTimeZone = tz;
 											mcalItem.StartDate = beginDate;
@@ -530,25 +522,23 @@ namespace QuadeRio
 												else if ((strByDay == "SA"))
 													dayOfTheWeek = System.DayOfWeek.Saturday;
 												var rpatMonthly = new Aspose.Email.Outlook.MapiCalendarMonthlyRecurrencePattern();
-												// Convert.ToInt32 throws for a non-numeric strByDay,
-												// for example "MO". That sends the block to the
-												// catch before any pattern is assigned and before
-												// the item count advances. Convert.ToInt32 returns 0
-												// for null but throws for an empty string.
-												rpatMonthly.Day = (uint)Convert.ToInt32(strByDay);
+												// A strByDay that is empty or not a number, for
+												// example "MO", gives day 0.
+												int iByDay;
+												int.TryParse(strByDay, out iByDay);
+												rpatMonthly.Day = (uint)iByDay;
 												rpatMonthly.Period = 1;
 												rpatMonthly.PatternType = Aspose.Email.Outlook.MapiCalendarRecurrencePatternType.Month;
 												rpatMonthly.EndType = Aspose.Email.Outlook.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
-												// A negative iRuleCount wraps around to a very large
-												// uint occurrence count when cast.
-												rpatMonthly.OccurrenceCount = (uint)iRuleCount;
+												// A rule count below zero gives no occurrences.
+												rpatMonthly.OccurrenceCount = (uint)Math.Max(iRuleCount, 0);
 												rpatMonthly.WeekStartDay = dayOfTheWeek;
 												var rpatYearly = new Aspose.Email.Outlook.MapiCalendarMonthlyRecurrencePattern();
-												rpatYearly.Day = (uint)Convert.ToInt32(strByDay);
+												rpatYearly.Day = (uint)iByDay;
 												rpatYearly.Period = 12;
 												rpatYearly.PatternType = Aspose.Email.Outlook.MapiCalendarRecurrencePatternType.Month;
 												rpatYearly.EndType = Aspose.Email.Outlook.MapiCalendarRecurrenceEndType.EndAfterNOccurrences;
-												rpatYearly.OccurrenceCount = (uint)iRuleCount;
+												rpatYearly.OccurrenceCount = (uint)Math.Max(iRuleCount, 0);
 												rpatYearly.StartDate = beginDate;
 												rpatYearly.EndDate = endDate;
 												var mcalwRecurrence = new Aspose.Email.Outlook.MapiCalendarEventRecurrence();
@@ -615,19 +605,20 @@ namespace QuadeRio
 											break;
 										}
 									}
-									// The count advances only after the block is written or
-									// skipped. A failed block therefore does not consume an item
-									// number.
+									// The count advances after the block is written or skipped.
 									iCalendarItemCount++;
 								}
 							}
 							catch
 							{
+								// A failed block still takes its number, so later events keep
+								// theirs; when it is the one asked for, the result is null.
+								mcalItem = null;
+								iCalendarItemCount++;
 							}
 							// Property lines are parsed only after an event has started and before
-							// a block has been emitted. vAlarm is set after the first emitted
-							// block and never cleared, so from then on only the vRecurrence branch
-							// parses lines.
+							// its block has been emitted. vAlarm is set when a block is emitted and
+							// cleared at the next BEGIN:VEVENT.
 							if (vEvent && !vAlarm && !vRecurrence)
 							{
 								string[][] arrCalendarInfo = {
@@ -677,13 +668,12 @@ namespace QuadeRio
 										if ((strTextLine.IndexOf(strDir, 0) == 0))
 										{
 											// Both strings of the pair are removed, then tabs and
-											// every colon. This also strips the colons from times,
-											// so "12:30:00" becomes "123000" before the date
-											// parsing below.
+											// the colon that follows the name. The colons of a time,
+											// as in "12:30:00", stay for the date parsing below.
 											strTextLine = strTextLine.Replace(strDir, "");
 											strTextLine = strTextLine.Replace(strDirName, "");
 											strTextLine = strTextLine.Replace("\t", "");
-											strTextLine = strTextLine.Replace(":", "");
+											strTextLine = strTextLine.TrimStart(':');
 											switch (index1)
 											{
 												case 3:
@@ -902,8 +892,6 @@ namespace QuadeRio
 				if (iItemNo == -1)
 				{
 					objWriter.Close();
-					// iTotalCalendars includes the leading block produced by the first
-					// BEGIN:VEVENT.
 					iTotalCalendars = iCalendarItemCount;
 				}
 				return mcalItem;

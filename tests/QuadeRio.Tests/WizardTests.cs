@@ -243,10 +243,24 @@ namespace QuadeRio.Tests
         public void CalendarReaderCountsEventsAndReturnsTheChosenOne()
         {
             string path = Path.Combine(temp, "calendar.vcf");
-            File.WriteAllLines(path, new[] { "BEGIN:VCALENDAR", "BEGIN:VEVENT", "END:VEVENT", "BEGIN:VEVENT", "END:VEVENT", "END:VCALENDAR" });
+            File.WriteAllLines(path, new[]
+            {
+                "BEGIN:VCALENDAR", "VERSION:2.0",
+                "BEGIN:VEVENT", "UID:First meeting", "DESCRIPTION:Room 1", "VERSION:2023-05-06 10:30:00", "SEQUENCE:2023-05-06 11:30:00", "END:VEVENT",
+                "BEGIN:VEVENT", "UID:Second meeting", "DESCRIPTION:Room 2", "VERSION:2023-06-07 09:00:00", "SEQUENCE:2023-06-07 10:00:00",
+                "BEGIN:VALARM", "ACTION:SU\"", "END:VALARM", "END:VEVENT", "END:VCALENDAR"
+            });
             Assert.Null(wizard.CreateCalendarVcfFile(path, -1));
             Assert.Equal(2, Ui.Get<int>(wizard, "iTotalCalendars"));
-            Assert.NotNull(wizard.CreateCalendarVcfFile(path, 1));
+            string written = File.ReadAllText(Path.Combine(Path.GetTempPath(), "TempCalendarFile1.vcf"));
+            Assert.Contains("SUMMARY:First meeting", written);
+            Assert.Contains("SUMMARY:Second meeting", written);
+            Assert.Equal("First meeting", wizard.CreateCalendarVcfFile(path, 0).Subject);
+            MapiCalendar second = wizard.CreateCalendarVcfFile(path, 1);
+            Assert.Equal(new[] { "Second meeting", "Room 2" }, new[] { second.Subject, second.Location });
+            Assert.Equal(new DateTime(2023, 6, 7, 9, 0, 0), second.StartDate);
+            Assert.Equal(new DateTime(2023, 6, 7, 10, 0, 0), second.EndDate);
+            Assert.IsType<MapiCalendarDailyRecurrencePattern>(second.Recurrence.RecurrencePattern);
             Assert.Null(wizard.CreateCalendarVcfFile(path, 2));
         }
 
