@@ -129,7 +129,7 @@ namespace QuadeRio
             this.ClientSize = new Size(1000, 648);
             this.Controls.AddRange(new Control[] { this.browseButton, this.convertButton, this.registerButton, this.helpButton, this.supportButton, this.loadingButton, this.scanProgressBar, this.logoPicture, this.treeViewLeftMenu, this.contentPanel, this.statusLabel });
             this.StartPosition = FormStartPosition.CenterScreen;
-            this.Load += new System.EventHandler(this.OnFormResize);
+            this.Load += new System.EventHandler(this.OnFormLoad);
             this.Shown += new System.EventHandler(this.OnWizardShown);
             this.Resize += new System.EventHandler(this.ResizeControls);
             this.ResumeLayout(false);

@@ -847,7 +847,7 @@ namespace QuadeRio
 
 
 
-        private void OnFormResize(object sender, EventArgs e)
+        private void OnFormLoad(object sender, EventArgs e)
         {
             try
             {
