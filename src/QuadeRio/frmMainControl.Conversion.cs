@@ -31,7 +31,7 @@ namespace QuadeRio
         /// Fits the options and the output place to the chosen format: a storage file (.pst)
         /// unless directory mode is on, otherwise a folder.
         /// </summary>
-        private void comboBox1_SelectedIndexChanged_1()
+        private void FitOptionsToFormat()
         {
             int format = sortComboBox.SelectedIndex;
             bool pstFile = format == 0 && !DirectoryModeCheckBox.Checked;

@@ -61,7 +61,7 @@ namespace QuadeRio
             this.sortComboBox.SetBounds(120, 214, 200, 24);
             this.sortComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
             this.sortComboBox.Items.AddRange(new object[] { "Outlook PST (*.pst)", "MSG (*.msg)", "HTML (*.html)", "EML (*.eml)", "MBOX (*.mbox)", "PDF (*.pdf)", "Text (*.txt)", "Word 97-2003 (*.doc)", "Word (*.docx)" });
-            this.sortComboBox.SelectedIndexChanged += (sender, e) => comboBox1_SelectedIndexChanged_1();
+            this.sortComboBox.SelectedIndexChanged += (sender, e) => FitOptionsToFormat();
             this.optionsGroupBox.SetBounds(10, 246, 670, 110);
             this.optionsGroupBox.Text = "Options";
             this.fileNameFormatComboBox.SetBounds(10, 22, 320, 24);
@@ -74,7 +74,7 @@ namespace QuadeRio
             this.splitComboBox.Items.Add("No split");
             this.DirectoryModeCheckBox.SetBounds(10, 54, 640, 22);
             this.DirectoryModeCheckBox.Text = "One storage file per mailbox (the output place is a folder)";
-            this.DirectoryModeCheckBox.CheckedChanged += (sender, e) => comboBox1_SelectedIndexChanged_1();
+            this.DirectoryModeCheckBox.CheckedChanged += (sender, e) => FitOptionsToFormat();
             this.TranslateFolderNamesCheckBox.SetBounds(10, 80, 640, 22);
             this.TranslateFolderNamesCheckBox.Text = "Translate folder names";
             this.optionsGroupBox.Controls.AddRange(new Control[] { this.fileNameFormatComboBox, this.splitLabel, this.splitComboBox, this.DirectoryModeCheckBox, this.TranslateFolderNamesCheckBox });

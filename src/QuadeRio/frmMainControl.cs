@@ -121,7 +121,7 @@ namespace QuadeRio
         {
             bool Flag = ResetForm();
             // Runs after ResetForm so the handler sees the combo boxes already set to index 0.
-            comboBox1_SelectedIndexChanged_1();
+            FitOptionsToFormat();
         }
 
         private bool ResetForm()
