@@ -33,7 +33,7 @@ namespace QuadeRio
         /// </summary>
         private void FitOptionsToFormat()
         {
-            int format = sortComboBox.SelectedIndex;
+            int format = formatComboBox.SelectedIndex;
             bool pstFile = format == 0 && !DirectoryModeCheckBox.Checked;
             DirectoryModeCheckBox.Enabled = format == 0;
             TranslateFolderNamesCheckBox.Enabled = format == 0;
@@ -52,7 +52,7 @@ namespace QuadeRio
 
         private void BrowseOutput(object sender, EventArgs e)
         {
-            if (sortComboBox.SelectedIndex == 0 && !DirectoryModeCheckBox.Checked)
+            if (formatComboBox.SelectedIndex == 0 && !DirectoryModeCheckBox.Checked)
             {
                 if (SaveFileDialog.ShowDialog(this) == DialogResult.OK)
                 {
@@ -85,7 +85,7 @@ namespace QuadeRio
             startButton.Enabled = false;
             progressBar.Visible = true;
             progressLabel.Text = "Converting...";
-            worker = new Thread(exports[sortComboBox.SelectedIndex]);
+            worker = new Thread(exports[formatComboBox.SelectedIndex]);
             worker.SetApartmentState(ApartmentState.STA);
             worker.Start();
         }

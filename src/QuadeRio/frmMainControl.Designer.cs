@@ -13,8 +13,8 @@ namespace QuadeRio
             this.iconPictureBox = new PictureBox();
             this.infoLabel = new Label();
             this.mboxGrid = new DataGridView();
-            this.sortLabel = new Label();
-            this.sortComboBox = new ComboBox();
+            this.formatLabel = new Label();
+            this.formatComboBox = new ComboBox();
             this.optionsGroupBox = new GroupBox();
             this.fileNameFormatComboBox = new ComboBox();
             this.splitLabel = new Label();
@@ -56,12 +56,12 @@ namespace QuadeRio
             this.mboxGrid.Columns.Add("Source", "Source");
             this.mboxGrid.Columns[0].AutoSizeMode = DataGridViewAutoSizeColumnMode.Fill;
             // format and options
-            this.sortLabel.SetBounds(10, 216, 100, 22);
-            this.sortLabel.Text = "Save as:";
-            this.sortComboBox.SetBounds(120, 214, 200, 24);
-            this.sortComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
-            this.sortComboBox.Items.AddRange(new object[] { "Outlook PST (*.pst)", "MSG (*.msg)", "HTML (*.html)", "EML (*.eml)", "MBOX (*.mbox)", "PDF (*.pdf)", "Text (*.txt)", "Word 97-2003 (*.doc)", "Word (*.docx)" });
-            this.sortComboBox.SelectedIndexChanged += (sender, e) => FitOptionsToFormat();
+            this.formatLabel.SetBounds(10, 216, 100, 22);
+            this.formatLabel.Text = "Save as:";
+            this.formatComboBox.SetBounds(120, 214, 200, 24);
+            this.formatComboBox.DropDownStyle = ComboBoxStyle.DropDownList;
+            this.formatComboBox.Items.AddRange(new object[] { "Outlook PST (*.pst)", "MSG (*.msg)", "HTML (*.html)", "EML (*.eml)", "MBOX (*.mbox)", "PDF (*.pdf)", "Text (*.txt)", "Word 97-2003 (*.doc)", "Word (*.docx)" });
+            this.formatComboBox.SelectedIndexChanged += (sender, e) => FitOptionsToFormat();
             this.optionsGroupBox.SetBounds(10, 246, 670, 110);
             this.optionsGroupBox.Text = "Options";
             this.fileNameFormatComboBox.SetBounds(10, 22, 320, 24);
@@ -112,7 +112,7 @@ namespace QuadeRio
             this.SaveFileDialog.Filter = "Outlook storage (*.pst)|*.pst";
             // form
             this.ClientSize = new Size(690, 554);
-            this.Controls.AddRange(new Control[] { this.bannerPictureBox, this.logoPictureBox, this.iconPictureBox, this.infoLabel, this.mboxGrid, this.sortLabel, this.sortComboBox, this.optionsGroupBox, this.outputRadioButton, this.outputPathTextBox, this.folderLabel, this.fileLabel, this.OutputPathTextBox, this.browseButton, this.statusLabel, this.progressLabel, this.progressBar, this.overallProgressBar, this.countLabel, this.buyNowButton, this.startButton, this.cancelButton });
+            this.Controls.AddRange(new Control[] { this.bannerPictureBox, this.logoPictureBox, this.iconPictureBox, this.infoLabel, this.mboxGrid, this.formatLabel, this.formatComboBox, this.optionsGroupBox, this.outputRadioButton, this.outputPathTextBox, this.folderLabel, this.fileLabel, this.OutputPathTextBox, this.browseButton, this.statusLabel, this.progressLabel, this.progressBar, this.overallProgressBar, this.countLabel, this.buyNowButton, this.startButton, this.cancelButton });
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Load += new System.EventHandler(this.HandleFormLoad);

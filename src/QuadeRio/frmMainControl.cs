@@ -61,7 +61,7 @@ namespace QuadeRio
         private System.Windows.Forms.ComboBox splitComboBox;
         private System.Windows.Forms.ComboBox fileNameFormatComboBox;
         private System.Windows.Forms.Label splitLabel;
-        private System.Windows.Forms.Label sortLabel;
+        private System.Windows.Forms.Label formatLabel;
         private System.Windows.Forms.Button buyNowButton;
         private int fileNameFormatIndex;
         private int splitModeIndex;
@@ -70,7 +70,7 @@ namespace QuadeRio
         private System.Windows.Forms.PictureBox iconPictureBox;
         private System.Windows.Forms.CheckBox DirectoryModeCheckBox;
         private System.Windows.Forms.CheckBox TranslateFolderNamesCheckBox;
-        private System.Windows.Forms.ComboBox sortComboBox;
+        private System.Windows.Forms.ComboBox formatComboBox;
         private System.Windows.Forms.Button startButton;
     
         public frmMainControl()
@@ -139,7 +139,7 @@ namespace QuadeRio
             fileNameFormatComboBox.SelectedIndex = 0;
             fileNameFormatIndex = 0;
             splitComboBox.SelectedIndex = 0;
-            sortComboBox.SelectedIndex = 0;
+            formatComboBox.SelectedIndex = 0;
             splitModeIndex = 0;
             // The split choice starts disabled; nothing in this method enables it again.
             splitComboBox.Enabled = false;

@@ -54,7 +54,7 @@ namespace QuadeRio.Tests
         /// <summary>Chooses the format and output place, presses Start and answers each message.</summary>
         private List<string> Run(frmMainControl dialog, int format, string outputPath, Action whileRunning = null)
         {
-            Ui.Get<ComboBox>(dialog, "sortComboBox").SelectedIndex = format;
+            Ui.Get<ComboBox>(dialog, "formatComboBox").SelectedIndex = format;
             Ui.Get<TextBox>(dialog, "OutputPathTextBox").Text = Ui.Win(outputPath);
             using (Answerer answers = new Answerer())
             {
