@@ -22,7 +22,7 @@ namespace QuadeRio
         private void ListSources(object sender, EventArgs e)
         {
             this.Text = strApplicationTitle;
-            outputPathTextBox.Text = strSourceDirectory;
+            sourcePathTextBox.Text = strSourceDirectory;
             foreach (string path in ListSelectedPath)
                 mboxGrid.Rows.Add(path);
         }

@@ -21,8 +21,8 @@ namespace QuadeRio
             this.splitComboBox = new ComboBox();
             this.DirectoryModeCheckBox = new CheckBox();
             this.TranslateFolderNamesCheckBox = new CheckBox();
-            this.outputRadioButton = new RadioButton();
-            this.outputPathTextBox = new TextBox();
+            this.sourceRadioButton = new RadioButton();
+            this.sourcePathTextBox = new TextBox();
             this.folderLabel = new Label();
             this.fileLabel = new Label();
             this.OutputPathTextBox = new TextBox();
@@ -79,11 +79,11 @@ namespace QuadeRio
             this.TranslateFolderNamesCheckBox.Text = "Translate folder names";
             this.optionsGroupBox.Controls.AddRange(new Control[] { this.fileNameFormatComboBox, this.splitLabel, this.splitComboBox, this.DirectoryModeCheckBox, this.TranslateFolderNamesCheckBox });
             // output place
-            this.outputRadioButton.SetBounds(10, 366, 110, 22);
-            this.outputRadioButton.Text = "Source:";
-            this.outputRadioButton.Checked = true;
-            this.outputPathTextBox.SetBounds(120, 366, 560, 22);
-            this.outputPathTextBox.ReadOnly = true;
+            this.sourceRadioButton.SetBounds(10, 366, 110, 22);
+            this.sourceRadioButton.Text = "Source:";
+            this.sourceRadioButton.Checked = true;
+            this.sourcePathTextBox.SetBounds(120, 366, 560, 22);
+            this.sourcePathTextBox.ReadOnly = true;
             this.folderLabel.SetBounds(10, 398, 110, 22);
             this.folderLabel.Text = "Output folder:";
             this.fileLabel.SetBounds(10, 398, 110, 22);
@@ -112,7 +112,7 @@ namespace QuadeRio
             this.SaveFileDialog.Filter = "Outlook storage (*.pst)|*.pst";
             // form
             this.ClientSize = new Size(690, 554);
-            this.Controls.AddRange(new Control[] { this.bannerPictureBox, this.logoPictureBox, this.iconPictureBox, this.infoLabel, this.mboxGrid, this.formatLabel, this.formatComboBox, this.optionsGroupBox, this.outputRadioButton, this.outputPathTextBox, this.folderLabel, this.fileLabel, this.OutputPathTextBox, this.browseButton, this.statusLabel, this.progressLabel, this.progressBar, this.overallProgressBar, this.countLabel, this.buyNowButton, this.startButton, this.cancelButton });
+            this.Controls.AddRange(new Control[] { this.bannerPictureBox, this.logoPictureBox, this.iconPictureBox, this.infoLabel, this.mboxGrid, this.formatLabel, this.formatComboBox, this.optionsGroupBox, this.sourceRadioButton, this.sourcePathTextBox, this.folderLabel, this.fileLabel, this.OutputPathTextBox, this.browseButton, this.statusLabel, this.progressLabel, this.progressBar, this.overallProgressBar, this.countLabel, this.buyNowButton, this.startButton, this.cancelButton });
             this.FormBorderStyle = FormBorderStyle.FixedDialog;
             this.StartPosition = FormStartPosition.CenterParent;
             this.Load += new System.EventHandler(this.HandleFormLoad);

@@ -23,8 +23,8 @@ namespace QuadeRio
         private System.Windows.Forms.OpenFileDialog openMboxDialog;
         private System.Windows.Forms.TextBox OutputPathTextBox;
         private System.Windows.Forms.SaveFileDialog SaveFileDialog;
-        private System.Windows.Forms.RadioButton outputRadioButton;
-        private System.Windows.Forms.TextBox outputPathTextBox;
+        private System.Windows.Forms.RadioButton sourceRadioButton;
+        private System.Windows.Forms.TextBox sourcePathTextBox;
         private System.Windows.Forms.Label folderLabel;
         private System.Windows.Forms.Label fileLabel;
         private System.Windows.Forms.Button browseButton;
