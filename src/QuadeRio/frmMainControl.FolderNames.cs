@@ -7,21 +7,21 @@ namespace QuadeRio
     public partial class frmMainControl : Form
     {
         /// <summary>
-        /// Maps an extension to an icon key, choosing the key set by the current value of
-        /// pendingNodeCount (0 to 3). Any other value of pendingNodeCount, or an extension that
-        /// matches no test, yields an empty string rather than null, so callers must treat empty as
-        /// "no icon".
+        /// Maps the ending of a folder name (sExt) to the translated folder name, choosing the set
+        /// of names by the current value of translationSet (0 to 3). Any other value of
+        /// translationSet, or a name that matches no test, yields an empty string rather than
+        /// null, so callers must treat empty as "no translation".
         /// </summary>
-        private string GetIconKey(string sExt)
+        private string GetTranslatedFolderName(string sExt)
         {
             // Stays empty unless a branch below assigns it; this is the only value returned for
             // unmatched input.
             string fnn = string.Empty;
 
             // The four branches test the same suffixes in the same order and differ only in the
-            // key they return, so adding a suffix means adding it to all four blocks at the same
+            // name they return, so adding a suffix means adding it to all four blocks at the same
             // position.
-            if (pendingNodeCount == 0)
+            if (translationSet == 0)
             {
                 // Matching is on the lowercased end of the string, so a full file name and a bare
                 // extension both match, and case in the input does not matter. A null sExt throws
@@ -63,7 +63,7 @@ namespace QuadeRio
                     fnn = StringTable.GetString(12243);
                 }
             }
-            else if (pendingNodeCount == 1)
+            else if (translationSet == 1)
             {
                 if (sExt.ToLower().EndsWith(StringTable.GetString(37)))
                 {
@@ -102,7 +102,7 @@ namespace QuadeRio
                     fnn = StringTable.GetString(12466);
                 }
             }
-            else if (pendingNodeCount == 2)
+            else if (translationSet == 2)
             {
                 if (sExt.ToLower().EndsWith(StringTable.GetString(37)))
                 {
@@ -141,7 +141,7 @@ namespace QuadeRio
                     fnn = StringTable.GetString(12665);
                 }
             }
-            else if (pendingNodeCount == 3)
+            else if (translationSet == 3)
             {
                 if (sExt.ToLower().EndsWith(StringTable.GetString(37)))
                 {
@@ -181,8 +181,7 @@ namespace QuadeRio
                 }
             }
 
-            // Returns a key from the selected mode's set, or the empty string when nothing
-            // matched.
+            // Returns a name from the chosen set, or the empty string when nothing matched.
             return fnn;
         }
     }

@@ -223,12 +223,12 @@ namespace QuadeRio
                                     }
 
                                     String strSubFolderN = String.Empty;
-                                    // When translation is on, GetIconKey may supply a display
-                                    // name. Matching still uses the untranslated name held in
-                                    // strSearch, so the folder kind does not depend on the
-                                    // translation.
+                                    // When translation is on, GetTranslatedFolderName may supply
+                                    // a display name. Matching still uses the untranslated name
+                                    // held in strSearch, so the folder kind does not depend on
+                                    // the translation.
                                     if (TranslateFolderNamesCheckBox.Checked)
-                                        strSubFolderN = GetIconKey(tmpSearchFolder);
+                                        strSubFolderN = GetTranslatedFolderName(tmpSearchFolder);
 
                                     String strSearch = tmpSearchFolder;                            
                                     if (strSubFolderN.Length > 0)
@@ -328,7 +328,7 @@ namespace QuadeRio
 
                                     String strSubFolderN = String.Empty;
                                     if (TranslateFolderNamesCheckBox.Checked)
-                                        strSubFolderN = GetIconKey(dirName);
+                                        strSubFolderN = GetTranslatedFolderName(dirName);
 
                                     String strSearch = dirName;
                                     if (strSubFolderN.Length > 0)
@@ -435,7 +435,7 @@ namespace QuadeRio
                                     // container class. Any other name is read into the current
                                     // folder.
                                     if (TranslateFolderNamesCheckBox.Checked)
-                                        strSubFolderN = GetIconKey(strSubStrPath);
+                                        strSubFolderN = GetTranslatedFolderName(strSubStrPath);
                                     String strSearch = strSubStrPath;
                                     if (strSubFolderN.Length > 0)
                                         strSubStrPath = strSubFolderN;

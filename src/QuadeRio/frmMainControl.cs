@@ -15,7 +15,7 @@ namespace QuadeRio
     //Basic Control Class of Wizard
     public partial class frmMainControl : System.Windows.Forms.Form
     {
-        private int pendingNodeCount;
+        private int translationSet;
         public int iTotalNodes;
         private int processedNodeCount;
         public Wizard WizardForm;
