@@ -69,7 +69,7 @@ namespace QuadeRio
         /// </summary>
         private void StartConversion(object sender, EventArgs e)
         {
-            ThreadStart[] exports = { ExportMboxFiles, ConvertMboxesMode1, ConvertMboxesMode2, ExportMailToFolderFormat3, ExportMailToMboxFormat4, ConvertMboxesMode5, ConvertMboxesMode6, ExportMailToWordFormat7, ExportMailToWordFormat8 };
+            ThreadStart[] exports = { ExportMailToPstFormat0, ExportMailToMsgFormat1, ExportMailToHtmlFormat2, ExportMailToFolderFormat3, ExportMailToMboxFormat4, ExportMailToPdfFormat5, ExportMailToTextFormat6, ExportMailToWordFormat7, ExportMailToWordFormat8 };
             if (OutputPathTextBox.Text.Trim().Length == 0 || (worker != null && worker.IsAlive))
                 return;
             IsCancelled = false;

@@ -9,7 +9,7 @@ namespace QuadeRio
 {
 	public partial class frmMainControl : System.Windows.Forms.Form
 	{
-        private void ConvertMboxesMode2()
+        private void ExportMailToHtmlFormat2()
         {
             try
             {
@@ -203,12 +203,12 @@ namespace QuadeRio
             }
         }
 
-        private void ConvertMboxesMode1()
+        private void ExportMailToMsgFormat1()
         {
             try
             {
-                // Same steps as ConvertMboxesMode2. The source folder length is the prefix removed
-                // from each mailbox path to get its relative folder path.
+                // Same steps as ExportMailToHtmlFormat2. The source folder length is the prefix
+                // removed from each mailbox path to get its relative folder path.
                 int count = strSourceDirectory.Length;
                 int i = 0;
                 // Mailboxes are handled in list order, and cancellation is checked before each
@@ -394,12 +394,12 @@ namespace QuadeRio
             }
         }
 
-        private void ConvertMboxesMode5()
+        private void ExportMailToPdfFormat5()
         {
             try
             {
-                // Same steps as ConvertMboxesMode2, using source folder length to strip the prefix
-                // from each mailbox path.
+                // Same steps as ExportMailToHtmlFormat2, using source folder length to strip the
+                // prefix from each mailbox path.
                 int count = strSourceDirectory.Length;
                 int i = 0;
                 while (i < srcMboxFiles.Count)
@@ -580,12 +580,12 @@ namespace QuadeRio
         }
 
 
-        private void ConvertMboxesMode6()
+        private void ExportMailToTextFormat6()
         {
             try
             {
-                // Same steps as ConvertMboxesMode2, using source folder length to strip the prefix
-                // from each mailbox path.
+                // Same steps as ExportMailToHtmlFormat2, using source folder length to strip the
+                // prefix from each mailbox path.
                 int count = strSourceDirectory.Length;
                 int i = 0;
                 while (i < srcMboxFiles.Count)

@@ -16,7 +16,7 @@ namespace QuadeRio
         /// the report and the loop moves on. A failure outside the loop shows the exception message and stops the
         /// progress display.
         /// </summary>
-        private void ExportMboxFiles()
+        private void ExportMailToPstFormat0()
         {
             try
             {
