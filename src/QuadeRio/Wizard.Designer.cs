@@ -18,7 +18,7 @@ namespace QuadeRio
         private TreeView treeViewLeftMenu;
         private ImageList treeImages;
         private Panel contentPanel;
-        private DataGridView contactGrid;
+        private DataGridView resultsGrid;
         private Panel rightPanel;
         private TabControl mainTabs;
         private TabPage previewPage;
@@ -43,7 +43,7 @@ namespace QuadeRio
             this.treeViewLeftMenu = new TreeView();
             this.treeImages = new ImageList(this.components);
             this.contentPanel = new Panel();
-            this.contactGrid = new DataGridView();
+            this.resultsGrid = new DataGridView();
             this.rightPanel = new Panel();
             this.mainTabs = new TabControl();
             this.previewPage = new TabPage();
@@ -95,12 +95,12 @@ namespace QuadeRio
             // item grid and preview
             this.contentPanel.SetBounds(276, 46, 716, 568);
             this.contentPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
-            this.contactGrid.SetBounds(0, 0, 716, 230);
-            this.contactGrid.AllowUserToAddRows = false;
-            this.contactGrid.ReadOnly = true;
-            this.contactGrid.RowHeadersVisible = false;
-            this.contactGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            this.contactGrid.CellClick += new DataGridViewCellEventHandler(this.OnResultsGridCellClick);
+            this.resultsGrid.SetBounds(0, 0, 716, 230);
+            this.resultsGrid.AllowUserToAddRows = false;
+            this.resultsGrid.ReadOnly = true;
+            this.resultsGrid.RowHeadersVisible = false;
+            this.resultsGrid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
+            this.resultsGrid.CellClick += new DataGridViewCellEventHandler(this.OnResultsGridCellClick);
             this.rightPanel.SetBounds(0, 236, 716, 332);
             this.rightPanel.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left;
             this.rightPanel.Paint += new PaintEventHandler(this.OnPanelPaint);
@@ -123,7 +123,7 @@ namespace QuadeRio
             this.mainTabs.TabPages.Add(this.attachmentsPage);
             this.rightPanel.Controls.Add(this.mainTabs);
             this.rightPanel.Controls.Add(this.addressTextBox);
-            this.contentPanel.Controls.Add(this.contactGrid);
+            this.contentPanel.Controls.Add(this.resultsGrid);
             this.contentPanel.Controls.Add(this.rightPanel);
             // form
             this.ClientSize = new Size(1000, 648);

@@ -13,60 +13,60 @@ namespace QuadeRio {
 			try {
 				// Each column is added only if missing, so calling this again keeps the grid from
 				// getting duplicate columns. The name doubles as the header text.
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(300))) {
-					contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(300),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(300))) {
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(300),
 					                              EmbeddedResources.StringTable.DecryptString(300));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(331))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(331),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(331))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(331),
 					                                         EmbeddedResources.StringTable.DecryptString(331));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(365)))
-					contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(365), EmbeddedResources.StringTable.DecryptString(365));
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(350))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(350),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(365)))
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(365), EmbeddedResources.StringTable.DecryptString(365));
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(350))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(350),
 					                                         EmbeddedResources.StringTable.DecryptString(350));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(376))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(376),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(376))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(376),
 					                                         EmbeddedResources.StringTable.DecryptString(376));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(393))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(393),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(393))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(393),
 					                                         EmbeddedResources.StringTable.DecryptString(393));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(422))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(422),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(422))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(422),
 					                                         EmbeddedResources.StringTable.DecryptString(422));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(453))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(453),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(453))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(453),
 					                                         EmbeddedResources.StringTable.DecryptString(453));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(484))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(484),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(484))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(484),
 					                                         EmbeddedResources.StringTable.DecryptString(484));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(507))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(507),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(507))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(507),
 					                                         EmbeddedResources.StringTable.DecryptString(507));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(534))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(534),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(534))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(534),
 					                                         EmbeddedResources.StringTable.DecryptString(534));
 				}
-				if (!contactGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(561))) {
-					int intx = contactGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(561),
+				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(561))) {
+					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(561),
 					                                         EmbeddedResources.StringTable.DecryptString(561));
 				}
 				// Widths are set by position, so the order of the Add calls above decides which
 				// column gets which width. If fewer than five columns exist, the indexer throws
 				// and the empty catch skips the rest.
-				contactGrid.Columns[0].Width = 50;
-				contactGrid.Columns[1].Width = 260;
-				contactGrid.Columns[2].Width = 200;
-				contactGrid.Columns[3].Width = 260;
-				contactGrid.Columns[4].Width = 260;
+				resultsGrid.Columns[0].Width = 50;
+				resultsGrid.Columns[1].Width = 260;
+				resultsGrid.Columns[2].Width = 200;
+				resultsGrid.Columns[3].Width = 260;
+				resultsGrid.Columns[4].Width = 260;
 			}
 			catch {
 			}
@@ -164,18 +164,18 @@ namespace QuadeRio {
 						// A folder holding either of these two subdirectories clears the grid and
 						// loads nothing.
 						if (Directory.Exists(filepath) || Directory.Exists(paths)) {
-							contactGrid.Columns.Clear();
+							resultsGrid.Columns.Clear();
 							return;
 						}
 					}
 					currentPath = path;
 					// Since currentPath was just set to path, this always leaves path empty.
 					path = path.Replace(currentPath, string.Empty);
-					contactGrid.Columns.Clear();
+					resultsGrid.Columns.Clear();
 					// Removes the first row once per row; the collection is changed while it is
 					// enumerated.
-					foreach (DataGridViewRow row in contactGrid.Rows) {
-						contactGrid.Rows.RemoveAt(0);
+					foreach (DataGridViewRow row in resultsGrid.Rows) {
+						resultsGrid.Rows.RemoveAt(0);
 					}
 					// The ending of the path picks the view: calendar, contact columns, or inbox
 					// otherwise.

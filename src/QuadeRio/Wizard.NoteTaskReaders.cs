@@ -47,7 +47,7 @@ namespace QuadeRio
             {
                 // The grid's InvokeRequired stands in for the whole form, since both live on the
                 // same UI thread.
-                if (!contactGrid.InvokeRequired)
+                if (!resultsGrid.InvokeRequired)
                 {
                     loadingButton.Visible = false;
                     fullTrialSavingChosen = false;

@@ -776,19 +776,19 @@ namespace QuadeRio
             try
             {
 
-                int col = contactGrid.ColumnCount;
+                int col = resultsGrid.ColumnCount;
 
                 int f = -1;
 
                 for (f = 0; f < col; f++)
                 {
-                    var aaa = contactGrid.Columns[f].Name;
+                    var aaa = resultsGrid.Columns[f].Name;
 
                     if (aaa == StringTable.GetString(300))
                         break;
                 }
 
-                String id = contactGrid.Rows[e.RowIndex].Cells[f].Value.ToString();
+                String id = resultsGrid.Rows[e.RowIndex].Cells[f].Value.ToString();
 
                 int iid = System.Convert.ToInt32(id);
 
@@ -858,7 +858,7 @@ namespace QuadeRio
 
                 treeViewLeftMenu.Nodes.Clear();
 
-                gridWidth = contactGrid.Width;
+                gridWidth = resultsGrid.Width;
                 originalSidePanelWidth = rightPanel.Width;
                 browserWidth = previewBrowser.Width;
                 listBoxWidth = itemList.Width;

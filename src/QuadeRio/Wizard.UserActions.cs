@@ -20,24 +20,24 @@ namespace QuadeRio
 		{
 			try
 			{
-				if (!contactGrid.Columns.Contains(StringTable.Get(300)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(300)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
+					resultsGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
 				}
-				if (!contactGrid.Columns.Contains(StringTable.Get(307)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(307)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(307), StringTable.Get(307));
+					resultsGrid.Columns.Add(StringTable.Get(307), StringTable.Get(307));
 				}
-				if (!contactGrid.Columns.Contains(StringTable.Get(316)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(316)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
+					resultsGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
 				}
 				// Widths are set by position, and the first three columns are assumed to be the
 				// ones added above. If columns were already present in a different order, they get
 				// the wrong widths. Any exception is silently swallowed.
-				contactGrid.Columns[0].Width = 50;
-				contactGrid.Columns[1].Width = 200;
-				contactGrid.Columns[2].Width = 1400;
+				resultsGrid.Columns[0].Width = 50;
+				resultsGrid.Columns[1].Width = 200;
+				resultsGrid.Columns[2].Width = 1400;
 			}
 			catch
 			{
@@ -48,21 +48,21 @@ namespace QuadeRio
 		{
 			try
 			{
-				if (!contactGrid.Columns.Contains(StringTable.Get(587)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(587)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(587), StringTable.Get(587));
+					resultsGrid.Columns.Add(StringTable.Get(587), StringTable.Get(587));
 				}
-				if (!contactGrid.Columns.Contains(StringTable.Get(300)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(300)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
+					resultsGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
 				}
-				if (!contactGrid.Columns.Contains(StringTable.Get(316)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(316)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
+					resultsGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
 				}
-				contactGrid.Columns[0].Width = 120;
-				contactGrid.Columns[1].Width = 85;
-				contactGrid.Columns[2].Width = 1000;
+				resultsGrid.Columns[0].Width = 120;
+				resultsGrid.Columns[1].Width = 85;
+				resultsGrid.Columns[2].Width = 1000;
 			}
 			catch
 			{
@@ -73,21 +73,21 @@ namespace QuadeRio
 		{
 			try
 			{
-				if (!contactGrid.Columns.Contains(StringTable.Get(300)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(300)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
+					resultsGrid.Columns.Add(StringTable.Get(300), StringTable.Get(300));
 				}
-				if (!contactGrid.Columns.Contains(StringTable.Get(646)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(646)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(646), StringTable.Get(646));
+					resultsGrid.Columns.Add(StringTable.Get(646), StringTable.Get(646));
 				}
-				if (!contactGrid.Columns.Contains(StringTable.Get(316)))
+				if (!resultsGrid.Columns.Contains(StringTable.Get(316)))
 				{
-					contactGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
+					resultsGrid.Columns.Add(StringTable.Get(316), StringTable.Get(316));
 				}
-				contactGrid.Columns[0].Width = 50;
-				contactGrid.Columns[1].Width = 200;
-				contactGrid.Columns[2].Width = 1400;
+				resultsGrid.Columns[0].Width = 50;
+				resultsGrid.Columns[1].Width = 200;
+				resultsGrid.Columns[2].Width = 1400;
 			}
 			catch
 			{
@@ -101,7 +101,7 @@ namespace QuadeRio
 			if (this.Width != this.formWidth)
 			{
 				int width = this.Width - this.formWidth;
-				DataGridView grid = this.contactGrid;
+				DataGridView grid = this.resultsGrid;
 				grid.Width = this.gridWidth + width;
 				Panel panel = this.rightPanel;
 				panel.Width = this.originalSidePanelWidth + width;
@@ -118,7 +118,7 @@ namespace QuadeRio
 				textBox.Location = new Point(this.originalTextBoxX + width, location.Y);
 				return;
 			}
-			this.contactGrid.Width = this.gridWidth;
+			this.resultsGrid.Width = this.gridWidth;
 			this.rightPanel.Width = this.originalSidePanelWidth;
 			this.previewBrowser.Width = this.browserWidth;
 			this.itemList.Width = this.listBoxWidth;

@@ -60,14 +60,14 @@ namespace QuadeRio
         /// </summary>
         private void AddGridRow(params object[] values)
         {
-            DataGridViewRow row = contactGrid.Rows[contactGrid.Rows.Add()];
-            for (int i = 0; i < values.Length && i < contactGrid.ColumnCount; i++)
+            DataGridViewRow row = resultsGrid.Rows[resultsGrid.Rows.Add()];
+            for (int i = 0; i < values.Length && i < resultsGrid.ColumnCount; i++)
                 row.Cells[i].Value = values[i];
         }
 
         private void PaintInBoxControl(InBoxClass obj, int counter)
         {
-            if (contactGrid.InvokeRequired)
+            if (resultsGrid.InvokeRequired)
                 this.Invoke(new InBoxHandler(PaintInBoxControl), obj, counter);
             else
                 AddGridRow(obj.Att, obj.Serial, obj.Subject);
@@ -75,7 +75,7 @@ namespace QuadeRio
 
         private void PaintCalendarControl(CalendarClass obj, int counter)
         {
-            if (contactGrid.InvokeRequired)
+            if (resultsGrid.InvokeRequired)
                 this.Invoke(new CalendarHandler(PaintCalendarControl), obj, counter);
             else
                 AddGridRow(obj.Serial, obj.SenderName, obj.Subject);
@@ -83,7 +83,7 @@ namespace QuadeRio
 
         private void PaintContactControl(ContactsClass obj, int counter)
         {
-            if (contactGrid.InvokeRequired)
+            if (resultsGrid.InvokeRequired)
                 this.Invoke(new ContactsHandler(PaintContactControl), obj, counter);
             else
                 AddGridRow(obj.SNo, obj.FullName, obj.Company, obj.Email, obj.JobTitle, obj.WebPageAddress, obj.BusinessAddress,
@@ -158,7 +158,7 @@ namespace QuadeRio
             else
             {
                 List<string> fields = new List<string>();
-                foreach (DataGridViewCell cell in contactGrid.Rows[lineNumber].Cells)
+                foreach (DataGridViewCell cell in resultsGrid.Rows[lineNumber].Cells)
                     fields.Add(Convert.ToString(cell.Value));
                 addressTextBox.Text = string.Join("\r\n", fields);
             }

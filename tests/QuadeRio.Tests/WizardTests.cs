@@ -43,7 +43,7 @@ namespace QuadeRio.Tests
 
         private DataGridView Grid
         {
-            get { return Ui.Get<DataGridView>(wizard, "contactGrid"); }
+            get { return Ui.Get<DataGridView>(wizard, "resultsGrid"); }
         }
 
         /// <summary>Browse, answering the folder dialog with root, as a user picks a folder.</summary>
