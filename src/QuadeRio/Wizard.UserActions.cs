@@ -140,182 +140,169 @@ namespace QuadeRio
 			List<string> strs = new List<string>();
 			if (nodes != null)
 			{
-				IEnumerator enumerator = nodes.GetEnumerator();
-				try
+				foreach (TreeNode current in nodes)
 				{
-					while (enumerator.MoveNext())
+					if (current.Checked)
 					{
-						TreeNode current = (TreeNode)enumerator.Current;
-						if (current.Checked)
+						FileAttributes fileAttribute = FileAttributes.Normal;
+						string fullPath = "";
+						if (!this.bypassFolderCheck)
 						{
-							FileAttributes fileAttribute = FileAttributes.Normal;
-							string fullPath = "";
-							if (!this.bypassFolderCheck)
+							this.nodePathParts.Clear();
+							this.nodePathParts.Add(current.Name);
+							for (TreeNode i = current.Parent; i != null; i = i.Parent)
 							{
-								this.nodePathParts.Clear();
-								this.nodePathParts.Add(current.Name);
-								for (TreeNode i = current.Parent; i != null; i = i.Parent)
+								this.nodePathParts.Add(i.Name);
+							}
+							fullPath = string.Empty;
+							for (int j = this.nodePathParts.Count - 1; j >= 0; j--)
+							{
+								string item = this.nodePathParts[j];
+								fullPath = string.Concat(fullPath, item);
+								// A node name may match a folder on disk only with the
+								// StringTable 667 suffix added. In that case the suffix is
+								// kept so the later segments build on the real folder.
+								if (!Directory.Exists(fullPath) && Directory.Exists(string.Concat(fullPath, StringTable.Get(667))))
 								{
-									this.nodePathParts.Add(i.Name);
+									fullPath = string.Concat(fullPath, StringTable.Get(667));
 								}
-								fullPath = string.Empty;
-								for (int j = this.nodePathParts.Count - 1; j >= 0; j--)
+								// The separator goes between segments only, so the path never
+								// ends with one.
+								if (j != 0)
 								{
-									string item = this.nodePathParts[j];
-									fullPath = string.Concat(fullPath, item);
-									// A node name may match a folder on disk only with the
-									// StringTable 667 suffix added. In that case the suffix is
-									// kept so the later segments build on the real folder.
-									if (!Directory.Exists(fullPath) && Directory.Exists(string.Concat(fullPath, StringTable.Get(667))))
-									{
-										fullPath = string.Concat(fullPath, StringTable.Get(667));
-									}
-									// The separator goes between segments only, so the path never
-									// ends with one.
-									if (j != 0)
-									{
-										fullPath = string.Concat(fullPath, StringTable.Get(10426));
-									}
-								}
-								if (Directory.Exists(fullPath))
-								{
-									fileAttribute = File.GetAttributes(fullPath);
+									fullPath = string.Concat(fullPath, StringTable.Get(10426));
 								}
 							}
-							else
+							if (Directory.Exists(fullPath))
 							{
-								// In bypass mode the tree's own FullPath is used as is.
-								// GetAttributes throws if that path does not exist, and the
-								// exception is not caught here.
-								fileAttribute = File.GetAttributes(current.FullPath);
-								fullPath = current.FullPath;
+								fileAttribute = File.GetAttributes(fullPath);
 							}
-							if (!this.bypassFolderCheck)
+						}
+						else
+						{
+							// In bypass mode the tree's own FullPath is used as is.
+							// GetAttributes throws if that path does not exist, and the
+							// exception is not caught here.
+							fileAttribute = File.GetAttributes(current.FullPath);
+							fullPath = current.FullPath;
+						}
+						if (!this.bypassFolderCheck)
+						{
+							bool flag = false;
+							// These two endings mark a path that is handled even when it is
+							// not an existing directory. It then gets a second search pass in
+							// its parent folder.
+							if (fullPath.ToLower().EndsWith(StringTable.Get(77)) || fullPath.ToLower().EndsWith(StringTable.Get(5533)))
 							{
-								bool flag = false;
-								// These two endings mark a path that is handled even when it is
-								// not an existing directory. It then gets a second search pass in
-								// its parent folder.
-								if (fullPath.ToLower().EndsWith(StringTable.Get(77)) || fullPath.ToLower().EndsWith(StringTable.Get(5533)))
+								flag = true;
+							}
+							// A non-flagged path must exist and be a directory. When the
+							// folder check failed, fileAttribute stays Normal, so such a path
+							// is dropped.
+							if ((Directory.Exists(fullPath) || flag) && ((fileAttribute & FileAttributes.Directory) == FileAttributes.Directory || flag))
+							{
+								if (fullPath.ToLower().EndsWith(StringTable.Get(5736)) || fullPath.ToLower().EndsWith(StringTable.Get(5763)) || fullPath.ToLower().EndsWith(StringTable.Get(5792)) || fullPath.ToLower().EndsWith(StringTable.Get(5841)) || fullPath.ToLower().EndsWith(StringTable.Get(5892)) || fullPath.ToLower().EndsWith(StringTable.Get(5921)))
 								{
-									flag = true;
+									strs.Add(fullPath);
 								}
-								// A non-flagged path must exist and be a directory. When the
-								// folder check failed, fileAttribute stays Normal, so such a path
-								// is dropped.
-								if ((Directory.Exists(fullPath) || flag) && ((fileAttribute & FileAttributes.Directory) == FileAttributes.Directory || flag))
+								else if (fullPath.ToLower().EndsWith(StringTable.Get(5651)) || fullPath.ToLower().EndsWith(StringTable.Get(5678)))
 								{
-									if (fullPath.ToLower().EndsWith(StringTable.Get(5736)) || fullPath.ToLower().EndsWith(StringTable.Get(5763)) || fullPath.ToLower().EndsWith(StringTable.Get(5792)) || fullPath.ToLower().EndsWith(StringTable.Get(5841)) || fullPath.ToLower().EndsWith(StringTable.Get(5892)) || fullPath.ToLower().EndsWith(StringTable.Get(5921)))
+									strs.Add(fullPath);
+								}
+								else if (fullPath.ToLower().EndsWith(StringTable.Get(5603)) || fullPath.ToLower().EndsWith(StringTable.Get(5561)))
+								{
+									strs.Add(fullPath);
+								}
+								else
+								{
+									// A flagged path runs two passes. Pass 0 searches the path
+									// itself and pass 1 searches its parent folder.
+									int num = 1;
+									if (flag)
 									{
-										strs.Add(fullPath);
+										num = 2;
 									}
-									else if (fullPath.ToLower().EndsWith(StringTable.Get(5651)) || fullPath.ToLower().EndsWith(StringTable.Get(5678)))
+									for (int k = 0; k < num; k++)
 									{
-										strs.Add(fullPath);
-									}
-									else if (fullPath.ToLower().EndsWith(StringTable.Get(5603)) || fullPath.ToLower().EndsWith(StringTable.Get(5561)))
-									{
-										strs.Add(fullPath);
-									}
-									else
-									{
-										// A flagged path runs two passes. Pass 0 searches the path
-										// itself and pass 1 searches its parent folder.
-										int num = 1;
-										if (flag)
+										string str = fullPath;
+										if (k == 1)
 										{
-											num = 2;
+											int num1 = str.LastIndexOf('\\');
+											if (num1 != -1)
+											{
+												str = str.Substring(0, num1);
+											}
 										}
-										for (int k = 0; k < num; k++)
+										bool blstStoreFileToSearch = false;
+										// This array is sized by the form's control count and
+										// filled with nulls. Calling EndsWith on a null entry
+										// throws, and the catch below swallows it for each
+										// entry.
+										string[] strArrays = new string[this.Controls.Count];
+										if (Directory.Exists(str))
 										{
-											string str = fullPath;
-											if (k == 1)
+											strArrays = Array.ConvertAll(Directory.GetFiles(str, StringTable.Get(6024), SearchOption.TopDirectoryOnly), p => p.Replace('/', '\\'));
+										}
+										for (int l = 0; l < strArrays.Length; l++)
+										{
+											try
 											{
-												int num1 = str.LastIndexOf('\\');
-												if (num1 != -1)
+												// In demo mode without full trial saving, only the
+												// first 25 files in each folder are looked at.
+												if (!this.blFullTrialSaving && this.demoMode && l >= 25)
 												{
-													str = str.Substring(0, num1);
+													break;
 												}
-											}
-											bool blstStoreFileToSearch = false;
-											// This array is sized by the form's control count and
-											// filled with nulls. Calling EndsWith on a null entry
-											// throws, and the catch below swallows it for each
-											// entry.
-											string[] strArrays = new string[this.Controls.Count];
-											if (Directory.Exists(str))
-											{
-												strArrays = Array.ConvertAll(Directory.GetFiles(str, StringTable.Get(6024), SearchOption.TopDirectoryOnly), p => p.Replace('/', '\\'));
-											}
-											for (int l = 0; l < strArrays.Length; l++)
-											{
-												try
+												string str1 = strArrays[l];
+												if (str1.ToLower().EndsWith(StringTable.Get(5554)))
 												{
-													// In demo mode without full trial saving, only the
-													// first 25 files in each folder are looked at.
-													if (!this.blFullTrialSaving && this.demoMode && l >= 25)
+													blstStoreFileToSearch = true;
+													string item1 = strArrays[l];
+													if (k != 1)
 													{
-														break;
-													}
-													string str1 = strArrays[l];
-													if (str1.ToLower().EndsWith(StringTable.Get(5554)))
-													{
-														blstStoreFileToSearch = true;
-														string item1 = strArrays[l];
-														if (k != 1)
+														string str2 = string.Concat(str, StringTable.Get(10426), StringTable.Get(10429));
+														string str3 = string.Concat(fullPath, StringTable.Get(10426), StringTable.Get(10448));
+														// A matched file is only added when neither sibling
+														// folder, 10429 under the search folder nor 10448
+														// under the node path, exists.
+														if (!Directory.Exists(str2) && !Directory.Exists(str3))
 														{
-															string str2 = string.Concat(str, StringTable.Get(10426), StringTable.Get(10429));
-															string str3 = string.Concat(fullPath, StringTable.Get(10426), StringTable.Get(10448));
-															// A matched file is only added when neither sibling
-															// folder, 10429 under the search folder nor 10448
-															// under the node path, exists.
-															if (!Directory.Exists(str2) && !Directory.Exists(str3))
-															{
-																strs.Add(item1);
-															}
-														}
-														else
-														{
-															string str4 = string.Concat(str, StringTable.Get(11196));
-															// On the parent pass, the folder part of the file
-															// path is rewritten with the 11196 suffix before the
-															// file is added.
-															item1 = item1.Replace(str, str4);
 															strs.Add(item1);
 														}
 													}
-												}
-												catch
-												{
+													else
+													{
+														string str4 = string.Concat(str, StringTable.Get(11196));
+														// On the parent pass, the folder part of the file
+														// path is rewritten with the 11196 suffix before the
+														// file is added.
+														item1 = item1.Replace(str, str4);
+														strs.Add(item1);
+													}
 												}
 											}
-											// When a non-flagged folder holds no matching file, a
-											// default entry under that folder is added instead.
-											if (!blstStoreFileToSearch && !flag)
+											catch
 											{
-												strs.Add(string.Concat(str, StringTable.Get(10426), StringTable.Get(11219)));
 											}
+										}
+										// When a non-flagged folder holds no matching file, a
+										// default entry under that folder is added instead.
+										if (!blstStoreFileToSearch && !flag)
+										{
+											strs.Add(string.Concat(str, StringTable.Get(10426), StringTable.Get(11219)));
 										}
 									}
 								}
 							}
-							else if ((fileAttribute & FileAttributes.Directory) != FileAttributes.Directory)
-							{
-								strs.Add(fullPath);
-							}
 						}
-						// Recursion happens for every node, so a checked parent and its checked
-						// children can each add entries.
-						strs.AddRange(this.CollectCheckedPaths(current.Nodes));
+						else if ((fileAttribute & FileAttributes.Directory) != FileAttributes.Directory)
+						{
+							strs.Add(fullPath);
+						}
 					}
-				}
-				finally
-				{
-					IDisposable disposable = enumerator as IDisposable;
-					if (disposable != null)
-					{
-						disposable.Dispose();
-					}
+					// Recursion happens for every node, so a checked parent and its checked
+					// children can each add entries.
+					strs.AddRange(this.CollectCheckedPaths(current.Nodes));
 				}
 			}
 			return strs;
