@@ -137,7 +137,7 @@ namespace QuadeRio
 		/// </summary>
 		private List<string> CollectCheckedPaths(TreeNodeCollection nodes)
 		{
-			List<string> strs = new List<string>();
+			List<string> paths = new List<string>();
 			if (nodes != null)
 			{
 				foreach (TreeNode current in nodes)
@@ -150,15 +150,14 @@ namespace QuadeRio
 						{
 							this.nodePathParts.Clear();
 							this.nodePathParts.Add(current.Name);
-							for (TreeNode i = current.Parent; i != null; i = i.Parent)
+							for (TreeNode parent = current.Parent; parent != null; parent = parent.Parent)
 							{
-								this.nodePathParts.Add(i.Name);
+								this.nodePathParts.Add(parent.Name);
 							}
 							fullPath = string.Empty;
 							for (int j = this.nodePathParts.Count - 1; j >= 0; j--)
 							{
-								string item = this.nodePathParts[j];
-								fullPath = string.Concat(fullPath, item);
+								fullPath = string.Concat(fullPath, this.nodePathParts[j]);
 								// A node name may match a folder on disk only with the
 								// StringTable 667 suffix added. In that case the suffix is
 								// kept so the later segments build on the real folder.
@@ -188,96 +187,95 @@ namespace QuadeRio
 						}
 						if (!this.bypassFolderCheck)
 						{
-							bool flag = false;
+							bool searchParent = false;
 							// These two endings mark a path that is handled even when it is
 							// not an existing directory. It then gets a second search pass in
 							// its parent folder.
 							if (fullPath.ToLower().EndsWith(StringTable.Get(77)) || fullPath.ToLower().EndsWith(StringTable.Get(5533)))
 							{
-								flag = true;
+								searchParent = true;
 							}
 							// A non-flagged path must exist and be a directory. When the
 							// folder check failed, fileAttribute stays Normal, so such a path
 							// is dropped.
-							if ((Directory.Exists(fullPath) || flag) && ((fileAttribute & FileAttributes.Directory) == FileAttributes.Directory || flag))
+							if ((Directory.Exists(fullPath) || searchParent) && ((fileAttribute & FileAttributes.Directory) == FileAttributes.Directory || searchParent))
 							{
 								if (fullPath.ToLower().EndsWith(StringTable.Get(5736)) || fullPath.ToLower().EndsWith(StringTable.Get(5763)) || fullPath.ToLower().EndsWith(StringTable.Get(5792)) || fullPath.ToLower().EndsWith(StringTable.Get(5841)) || fullPath.ToLower().EndsWith(StringTable.Get(5892)) || fullPath.ToLower().EndsWith(StringTable.Get(5921)))
 								{
-									strs.Add(fullPath);
+									paths.Add(fullPath);
 								}
 								else if (fullPath.ToLower().EndsWith(StringTable.Get(5651)) || fullPath.ToLower().EndsWith(StringTable.Get(5678)))
 								{
-									strs.Add(fullPath);
+									paths.Add(fullPath);
 								}
 								else if (fullPath.ToLower().EndsWith(StringTable.Get(5603)) || fullPath.ToLower().EndsWith(StringTable.Get(5561)))
 								{
-									strs.Add(fullPath);
+									paths.Add(fullPath);
 								}
 								else
 								{
 									// A flagged path runs two passes. Pass 0 searches the path
 									// itself and pass 1 searches its parent folder.
-									int num = 1;
-									if (flag)
+									int passes = 1;
+									if (searchParent)
 									{
-										num = 2;
+										passes = 2;
 									}
-									for (int k = 0; k < num; k++)
+									for (int pass = 0; pass < passes; pass++)
 									{
-										string str = fullPath;
-										if (k == 1)
+										string searchFolder = fullPath;
+										if (pass == 1)
 										{
-											int num1 = str.LastIndexOf('\\');
-											if (num1 != -1)
+											int slash = searchFolder.LastIndexOf('\\');
+											if (slash != -1)
 											{
-												str = str.Substring(0, num1);
+												searchFolder = searchFolder.Substring(0, slash);
 											}
 										}
-										bool blstStoreFileToSearch = false;
+										bool mailFound = false;
 										// This array is sized by the form's control count and
 										// filled with nulls. Calling EndsWith on a null entry
 										// throws, and the catch below swallows it for each
 										// entry.
-										string[] strArrays = new string[this.Controls.Count];
-										if (Directory.Exists(str))
+										string[] files = new string[this.Controls.Count];
+										if (Directory.Exists(searchFolder))
 										{
-											strArrays = Array.ConvertAll(Directory.GetFiles(str, StringTable.Get(6024), SearchOption.TopDirectoryOnly), p => p.Replace('/', '\\'));
+											files = Array.ConvertAll(Directory.GetFiles(searchFolder, StringTable.Get(6024), SearchOption.TopDirectoryOnly), p => p.Replace('/', '\\'));
 										}
-										for (int l = 0; l < strArrays.Length; l++)
+										for (int i = 0; i < files.Length; i++)
 										{
 											try
 											{
 												// In demo mode without full trial saving, only the
 												// first 25 files in each folder are looked at.
-												if (!this.blFullTrialSaving && this.demoMode && l >= 25)
+												if (!this.blFullTrialSaving && this.demoMode && i >= 25)
 												{
 													break;
 												}
-												string str1 = strArrays[l];
-												if (str1.ToLower().EndsWith(StringTable.Get(5554)))
+												string file = files[i];
+												if (file.ToLower().EndsWith(StringTable.Get(5554)))
 												{
-													blstStoreFileToSearch = true;
-													string item1 = strArrays[l];
-													if (k != 1)
+													mailFound = true;
+													if (pass != 1)
 													{
-														string str2 = string.Concat(str, StringTable.Get(10426), StringTable.Get(10429));
-														string str3 = string.Concat(fullPath, StringTable.Get(10426), StringTable.Get(10448));
+														string searchSubfolder = string.Concat(searchFolder, StringTable.Get(10426), StringTable.Get(10429));
+														string nodeSubfolder = string.Concat(fullPath, StringTable.Get(10426), StringTable.Get(10448));
 														// A matched file is only added when neither sibling
 														// folder, 10429 under the search folder nor 10448
 														// under the node path, exists.
-														if (!Directory.Exists(str2) && !Directory.Exists(str3))
+														if (!Directory.Exists(searchSubfolder) && !Directory.Exists(nodeSubfolder))
 														{
-															strs.Add(item1);
+															paths.Add(file);
 														}
 													}
 													else
 													{
-														string str4 = string.Concat(str, StringTable.Get(11196));
+														string suffixedFolder = string.Concat(searchFolder, StringTable.Get(11196));
 														// On the parent pass, the folder part of the file
 														// path is rewritten with the 11196 suffix before the
 														// file is added.
-														item1 = item1.Replace(str, str4);
-														strs.Add(item1);
+														file = file.Replace(searchFolder, suffixedFolder);
+														paths.Add(file);
 													}
 												}
 											}
@@ -287,9 +285,9 @@ namespace QuadeRio
 										}
 										// When a non-flagged folder holds no matching file, a
 										// default entry under that folder is added instead.
-										if (!blstStoreFileToSearch && !flag)
+										if (!mailFound && !searchParent)
 										{
-											strs.Add(string.Concat(str, StringTable.Get(10426), StringTable.Get(11219)));
+											paths.Add(string.Concat(searchFolder, StringTable.Get(10426), StringTable.Get(11219)));
 										}
 									}
 								}
@@ -297,15 +295,15 @@ namespace QuadeRio
 						}
 						else if ((fileAttribute & FileAttributes.Directory) != FileAttributes.Directory)
 						{
-							strs.Add(fullPath);
+							paths.Add(fullPath);
 						}
 					}
 					// Recursion happens for every node, so a checked parent and its checked
 					// children can each add entries.
-					strs.AddRange(this.CollectCheckedPaths(current.Nodes));
+					paths.AddRange(this.CollectCheckedPaths(current.Nodes));
 				}
 			}
-			return strs;
+			return paths;
 		}
 
 		private void OnTreeNodeChecked(object sender, TreeViewEventArgs e)
