@@ -100,22 +100,14 @@ namespace QuadeRio
 			// width. Returning to the stored width restores the original sizes and position.
 			if (this.Width != this.formWidth)
 			{
-				int width = this.Width - this.formWidth;
-				DataGridView grid = this.resultsGrid;
-				grid.Width = this.gridWidth + width;
-				Panel panel = this.rightPanel;
-				panel.Width = this.originalSidePanelWidth + width;
-				WebBrowser webBrowser = this.previewBrowser;
-				webBrowser.Width = this.browserWidth + width;
-				ListBox listBox = this.itemList;
-				listBox.Width = this.listBoxWidth + width;
-				Panel panel1 = this.contentPanel;
-				panel1.Width = this.leftPanelWidth + width;
-				TabControl tabControl = this.mainTabs;
-				tabControl.Width = this.originalTabWidth + width;
-				TextBox textBox = this.addressTextBox;
-				Point location = this.addressTextBox.Location;
-				textBox.Location = new Point(this.originalTextBoxX + width, location.Y);
+				int difference = this.Width - this.formWidth;
+				this.resultsGrid.Width = this.gridWidth + difference;
+				this.rightPanel.Width = this.originalSidePanelWidth + difference;
+				this.previewBrowser.Width = this.browserWidth + difference;
+				this.itemList.Width = this.listBoxWidth + difference;
+				this.contentPanel.Width = this.leftPanelWidth + difference;
+				this.mainTabs.Width = this.originalTabWidth + difference;
+				this.addressTextBox.Location = new Point(this.originalTextBoxX + difference, this.addressTextBox.Location.Y);
 				return;
 			}
 			this.resultsGrid.Width = this.gridWidth;
@@ -124,10 +116,7 @@ namespace QuadeRio
 			this.itemList.Width = this.listBoxWidth;
 			this.contentPanel.Width = this.leftPanelWidth;
 			this.mainTabs.Width = this.originalTabWidth;
-			TextBox textBox1 = this.addressTextBox;
-			int num = this.originalTextBoxX;
-			Point location1 = this.addressTextBox.Location;
-			textBox1.Location = new Point(num, location1.Y);
+			this.addressTextBox.Location = new Point(this.originalTextBoxX, this.addressTextBox.Location.Y);
 		}
 
 		/// <summary>
@@ -398,13 +387,9 @@ namespace QuadeRio
 
 		private void OpenMainControl(object sender, EventArgs e)
 		{
-			string str;
-			MessageBoxButtons messageBoxButton;
 			if (this.treeViewLeftMenu.Nodes.Count == 0)
 			{
-				str = StringTable.Get(11301);
-				messageBoxButton = MessageBoxButtons.OK;
-				DialogResult dialogResult = MessageBox.Show(str, this.messageBoxCaption, messageBoxButton, MessageBoxIcon.Exclamation);
+				MessageBox.Show(StringTable.Get(11301), this.messageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
 			// The conversion window is refused while the folder scan is still running, because the
@@ -412,36 +397,32 @@ namespace QuadeRio
 			if (this.loadThread != null && this.loadThread.IsAlive)
 			{
 				this.loadThread.Suspend();
-				string str1 = StringTable.Get(11338);
-				messageBoxButton = MessageBoxButtons.OK;
-				DialogResult dialogResult1 = MessageBox.Show(str1, this.messageBoxCaption, messageBoxButton, MessageBoxIcon.Hand);
+				MessageBox.Show(StringTable.Get(11338), this.messageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				this.loadThread.Resume();
 				return;
 			}
-			List<string> strs = this.CollectCheckedPaths(this.treeViewLeftMenu.Nodes);
-			if (strs.Count == 0)
+			List<string> paths = this.CollectCheckedPaths(this.treeViewLeftMenu.Nodes);
+			if (paths.Count == 0)
 			{
-				string str2 = StringTable.Get(11522);
-				messageBoxButton = MessageBoxButtons.OK;
-				DialogResult dialogResult2 = MessageBox.Show(str2, this.messageBoxCaption, messageBoxButton, MessageBoxIcon.Exclamation);
+				MessageBox.Show(StringTable.Get(11522), this.messageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
-			frmMainControl frmMainControl = new frmMainControl()
+			frmMainControl dialog = new frmMainControl()
 			{
 				iTotalNodes = this.treeViewLeftMenu.GetNodeCount(true),
 				WizardForm = this,
 				strSourceDirectory = this.sourceDirectory,
-				ListSelectedPath = strs,
+				ListSelectedPath = paths,
 				blDemo = this.demoMode,
 				strApplicationTitle = this.applicationTitle,
 				strMessageBoxCaption = this.messageBoxCaption
 			};
 			// Every collected path is also copied into srcMboxFiles in the same order.
-			for (int i = 0; i < strs.Count; i++)
+			for (int i = 0; i < paths.Count; i++)
 			{
-				int num = frmMainControl.srcMboxFiles.Add(strs[i].ToString());
+				dialog.srcMboxFiles.Add(paths[i]);
 			}
-			DialogResult dialogResult3 = frmMainControl.ShowDialog();
+			dialog.ShowDialog();
 		}
 
 		private void OnEmptyClick(object sender, EventArgs e)
@@ -482,14 +463,14 @@ namespace QuadeRio
 						this.currentPath = rootNode.Nodes[0].FullPath;
 						this.treeViewLeftMenu.ExpandAll();
 						this.treeViewLeftMenu.SelectedNode = rootNode.Nodes[0];
-						bool flag = this.treeViewLeftMenu.Focus();
+						this.treeViewLeftMenu.Focus();
 						this.treeReady = true;
 					}
 					else
 					{
 						this.currentPath = this.sourceDirectory;
 						this.treeViewLeftMenu.ExpandAll();
-						bool flag1 = this.treeViewLeftMenu.Focus();
+						this.treeViewLeftMenu.Focus();
 						this.treeReady = true;
 					}
 				}
