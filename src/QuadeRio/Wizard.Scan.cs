@@ -29,7 +29,7 @@ namespace QuadeRio
                 Aspose.Email.Outlook.MapiMessage msg;
                 Aspose.Email.Mail.MailMessage emailMessage;
                 int cnt = 0;
-                String Message = string.Empty;
+                String itemPath = string.Empty;
                 Boolean PaintEditTB = false;
 
                 Boolean IsFolder = false;
@@ -42,23 +42,23 @@ namespace QuadeRio
                     IsFolder = true;
                 }
 
-                FileAttributes x;
+                FileAttributes attributes;
                 if (IsFolder)
-                    x = FileAttributes.Directory;
+                    attributes = FileAttributes.Directory;
                 else
-                    x = File.GetAttributes(currentPath);
+                    attributes = File.GetAttributes(currentPath);
 
-                if ((x & FileAttributes.Directory) != FileAttributes.Directory)
+                if ((attributes & FileAttributes.Directory) != FileAttributes.Directory)
                 {
 
                     #region Single File Insertion
 
                     try
                     {
-                        Message = currentPath;
-                        if (Message.ToLower().EndsWith(StringTable.GetString(5554)))
+                        itemPath = currentPath;
+                        if (itemPath.ToLower().EndsWith(StringTable.GetString(5554)))
                         {
-                            emailMessage = Aspose.Email.Mail.MailMessage.Load(Message);
+                            emailMessage = Aspose.Email.Mail.MailMessage.Load(itemPath);
 
                             string Attach = StringTable.GetString(2167);
 
@@ -83,7 +83,7 @@ namespace QuadeRio
 
                             PaintInBoxControl(ibc, cnt);
 
-                            filePaths.Add(Message);
+                            filePaths.Add(itemPath);
                             pendingNodeIndexes.Add(cnt);
 
                             if (!PaintEditTB)
@@ -110,16 +110,16 @@ namespace QuadeRio
                         //Notes
                         if (currentPath.ToLower().EndsWith(StringTable.GetString(5561)))
                         {
-                            Message = currentPath + StringTable.GetString(5582);
+                            itemPath = currentPath + StringTable.GetString(5582);
 
-                            if (File.Exists(Message)) CreateNoteVcfFile(Message, -1);
+                            if (File.Exists(itemPath)) CreateNoteVcfFile(itemPath, -1);
 
 
                             try
                             {
                                 for (int i = 0; i < iTotalNotes; i++)
                                 {
-                                    Aspose.Email.Outlook.MapiNote msgitem = CreateNoteVcfFile(Message, i);
+                                    Aspose.Email.Outlook.MapiNote msgitem = CreateNoteVcfFile(itemPath, i);
 
                                     if (msgitem != null)
                                     {
@@ -136,7 +136,7 @@ namespace QuadeRio
 
                                         PaintCalendarControl(cc, cnt);
 
-                                        filePaths.Add(Message);
+                                        filePaths.Add(itemPath);
                                         pendingNodeIndexes.Add(cnt);
 
                                         if (!PaintEditTB)
@@ -158,9 +158,9 @@ namespace QuadeRio
                         // TASKS
                         else if (currentPath.ToLower().EndsWith(StringTable.GetString(5603)))
                         {
-                            Message = currentPath + StringTable.GetString(5624);
+                            itemPath = currentPath + StringTable.GetString(5624);
 
-                            if (File.Exists(Message)) CreateTaskVcfFile(Message, -1);
+                            if (File.Exists(itemPath)) CreateTaskVcfFile(itemPath, -1);
 
                             try
                             {
@@ -168,7 +168,7 @@ namespace QuadeRio
                                 {
 
 
-                                    Aspose.Email.Outlook.MapiTask msgitem = CreateTaskVcfFile(Message, i);
+                                    Aspose.Email.Outlook.MapiTask msgitem = CreateTaskVcfFile(itemPath, i);
 
                                     if (msgitem != null)
                                     {
@@ -185,7 +185,7 @@ namespace QuadeRio
 
                                         PaintCalendarControl(cc, cnt);
 
-                                        filePaths.Add(Message);
+                                        filePaths.Add(itemPath);
                                         pendingNodeIndexes.Add(cnt);
 
                                         if (!PaintEditTB)
@@ -209,16 +209,16 @@ namespace QuadeRio
                         // Appoints
                         else if (currentPath.ToLower().EndsWith(StringTable.GetString(5651)) || currentPath.ToLower().EndsWith(StringTable.GetString(5678)))
                         {
-                            Message = currentPath + StringTable.GetString(5709);
+                            itemPath = currentPath + StringTable.GetString(5709);
 
-                            if (File.Exists(Message)) CreateCalendarVcfFile(Message, -1);
+                            if (File.Exists(itemPath)) CreateCalendarVcfFile(itemPath, -1);
 
 
                             try
                             {
                                 for (int i = 0; i < iTotalCalendars; i++)
                                 {
-                                    Aspose.Email.Outlook.MapiCalendar msgitem = CreateCalendarVcfFile(Message, i);
+                                    Aspose.Email.Outlook.MapiCalendar msgitem = CreateCalendarVcfFile(itemPath, i);
 
                                     if (msgitem != null)
                                     {
@@ -234,7 +234,7 @@ namespace QuadeRio
 
                                         PaintCalendarControl(cc, cnt);
 
-                                        filePaths.Add(Message);
+                                        filePaths.Add(itemPath);
                                         pendingNodeIndexes.Add(cnt);
 
                                         if (!PaintEditTB)
@@ -269,16 +269,16 @@ namespace QuadeRio
                                 if (File.Exists(TotalPath)) File.Delete(TotalPath);
                             }
 
-                            Message = currentPath + StringTable.GetString(5950);
-                            if (File.Exists(Message)) CreateVcfFile(Message);
+                            itemPath = currentPath + StringTable.GetString(5950);
+                            if (File.Exists(itemPath)) CreateVcfFile(itemPath);
 
                             try
                             {
-                                Message = TotalPath;
+                                itemPath = TotalPath;
 
-                                if (Message.ToLower().EndsWith(StringTable.GetString(5977)))
+                                if (itemPath.ToLower().EndsWith(StringTable.GetString(5977)))
                                 {
-                                    byte[] bytes = System.IO.File.ReadAllBytes(Message);
+                                    byte[] bytes = System.IO.File.ReadAllBytes(itemPath);
                                     string data = Encoding.UTF8.GetString(bytes);
 
 
@@ -585,19 +585,13 @@ namespace QuadeRio
                                                 Email = "";
                                             if (JobTitle == null || JobTitle.Trim() == string.Empty)
                                                 JobTitle = "";
-                                            if (Email == null || Email.Trim() == string.Empty)
-                                                Email = "";
                                             if (WebPageAddress == null || WebPageAddress.Trim() == string.Empty)
                                                 WebPageAddress = "";
-                                            if (BusinessAddress == null || BusinessAddress.Trim() == string.Empty)
-                                                BusinessAddress = "";
                                             if (BusinessAddress == null || BusinessAddress.Trim() == string.Empty)
                                                 BusinessAddress = "";
 
                                             if (BusinessPhones == null || BusinessPhones.Trim() == string.Empty)
                                                 BusinessPhones = "";
-                                            if (WebPageAddress == null || WebPageAddress.Trim() == string.Empty)
-                                                WebPageAddress = "";
                                             if (HomePhones == null || HomePhones.Trim() == string.Empty)
                                                 HomePhones = "";
                                             if (BusinessFax == null || BusinessFax.Trim() == string.Empty)
@@ -621,13 +615,12 @@ namespace QuadeRio
                                             cc.BusinessPhoneNo = BusinessPhones;
                                             cc.HomePhoneNo = HomePhones;
                                             cc.BusinessFaxNo = BusinessFax;
-                                            cc.BusinessFaxNo = BusinessFax;
                                             cc.MobilePhoneNo = MobilePhone;
                                             cc.HomeAddress = HomeAddress;
 
                                             PaintContactControl(cc, cnt);
 
-                                            filePaths.Add(Message);
+                                            filePaths.Add(itemPath);
                                             pendingNodeIndexes.Add(cnt);
 
 
@@ -665,21 +658,21 @@ namespace QuadeRio
                                 for (int k1 = 0; k1 < startFor; k1++)
                                 {
 
-                                    var pth = currentPath;
+                                    var folder = currentPath;
 
                                     if (k1 == 1)
                                     {
-                                        var iddd = pth.LastIndexOf('\\');
+                                        var slash = folder.LastIndexOf('\\');
 
-                                        if (iddd != -1)
-                                            pth = pth.Substring(0, iddd);
+                                        if (slash != -1)
+                                            folder = folder.Substring(0, slash);
                                     }
                                     #region InBox
 
                                     string[] emls = new string[this.Controls.Count];
 
-                                    if (Directory.Exists(pth))
-                                        emls = Array.ConvertAll(Directory.GetFiles(pth, StringTable.GetString(6024), SearchOption.TopDirectoryOnly), p => p.Replace('/', '\\'));
+                                    if (Directory.Exists(folder))
+                                        emls = Array.ConvertAll(Directory.GetFiles(folder, StringTable.GetString(6024), SearchOption.TopDirectoryOnly), p => p.Replace('/', '\\'));
 
 
                                     for (int i2 = 0; i2 < emls.Length; i2++)
@@ -692,10 +685,10 @@ namespace QuadeRio
 
                                         try
                                         {
-                                            Message = emls[i2];
-                                            if (Message.ToLower().EndsWith(StringTable.GetString(5554)))
+                                            itemPath = emls[i2];
+                                            if (itemPath.ToLower().EndsWith(StringTable.GetString(5554)))
                                             {
-                                                emailMessage = Aspose.Email.Mail.MailMessage.Load(Message);
+                                                emailMessage = Aspose.Email.Mail.MailMessage.Load(itemPath);
 
                                                 string Attach = StringTable.GetString(2167);
 
@@ -721,7 +714,7 @@ namespace QuadeRio
 
                                                 PaintInBoxControl(ibc, cnt);
 
-                                                filePaths.Add(Message);
+                                                filePaths.Add(itemPath);
                                                 pendingNodeIndexes.Add(cnt);
 
                                                 if (!PaintEditTB)
@@ -782,9 +775,7 @@ namespace QuadeRio
 
                 for (f = 0; f < col; f++)
                 {
-                    var aaa = resultsGrid.Columns[f].Name;
-
-                    if (aaa == StringTable.GetString(300))
+                    if (resultsGrid.Columns[f].Name == StringTable.GetString(300))
                         break;
                 }
 
