@@ -15,49 +15,49 @@ namespace QuadeRio {
 				// getting duplicate columns. The name doubles as the header text.
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(300))) {
 					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(300),
-					                              EmbeddedResources.StringTable.DecryptString(300));
+					                        EmbeddedResources.StringTable.DecryptString(300));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(331))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(331),
-					                                         EmbeddedResources.StringTable.DecryptString(331));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(331),
+					                        EmbeddedResources.StringTable.DecryptString(331));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(365)))
 					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(365), EmbeddedResources.StringTable.DecryptString(365));
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(350))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(350),
-					                                         EmbeddedResources.StringTable.DecryptString(350));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(350),
+					                        EmbeddedResources.StringTable.DecryptString(350));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(376))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(376),
-					                                         EmbeddedResources.StringTable.DecryptString(376));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(376),
+					                        EmbeddedResources.StringTable.DecryptString(376));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(393))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(393),
-					                                         EmbeddedResources.StringTable.DecryptString(393));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(393),
+					                        EmbeddedResources.StringTable.DecryptString(393));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(422))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(422),
-					                                         EmbeddedResources.StringTable.DecryptString(422));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(422),
+					                        EmbeddedResources.StringTable.DecryptString(422));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(453))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(453),
-					                                         EmbeddedResources.StringTable.DecryptString(453));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(453),
+					                        EmbeddedResources.StringTable.DecryptString(453));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(484))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(484),
-					                                         EmbeddedResources.StringTable.DecryptString(484));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(484),
+					                        EmbeddedResources.StringTable.DecryptString(484));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(507))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(507),
-					                                         EmbeddedResources.StringTable.DecryptString(507));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(507),
+					                        EmbeddedResources.StringTable.DecryptString(507));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(534))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(534),
-					                                         EmbeddedResources.StringTable.DecryptString(534));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(534),
+					                        EmbeddedResources.StringTable.DecryptString(534));
 				}
 				if (!resultsGrid.Columns.Contains(EmbeddedResources.StringTable.DecryptString(561))) {
-					int intx = resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(561),
-					                                         EmbeddedResources.StringTable.DecryptString(561));
+					resultsGrid.Columns.Add(EmbeddedResources.StringTable.DecryptString(561),
+					                        EmbeddedResources.StringTable.DecryptString(561));
 				}
 				// Widths are set by position, so the order of the Add calls above decides which
 				// column gets which width. If fewer than five columns exist, the indexer throws

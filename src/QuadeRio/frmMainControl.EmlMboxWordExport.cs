@@ -37,7 +37,7 @@ namespace QuadeRio
 					if(officeConverter.InitWord() == 4)
 					{						
 						string strMessage = "Cannot run because Microsoft Word is not installed in your computer.";
-						DialogResult Result = TopMostMessageBox.Show(strMessage, strMessageBoxCaption);
+						TopMostMessageBox.Show(strMessage, strMessageBoxCaption);
 						return;
 					}
 				}
@@ -90,7 +90,7 @@ namespace QuadeRio
 							// the tree walk.
 							if(!Directory.Exists(strDestinationDirectory))
 							{
-								DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+								Directory.CreateDirectory(strDestinationDirectory);
 							}
 						}
 						catch
@@ -148,7 +148,7 @@ namespace QuadeRio
 								if (!Directory.Exists(strDestinationDirectory+"\\"+sDestDir))
 								{ 
 									strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
-									DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+									Directory.CreateDirectory(strDestinationDirectory);
 								}
 								else
 									strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
@@ -178,7 +178,7 @@ namespace QuadeRio
 									if (!Directory.Exists(strDestinationDirectory+"\\"+sDestDir))
 									{ 
 										strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
-										DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+										Directory.CreateDirectory(strDestinationDirectory);
 									}
 									else
 										strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
@@ -216,7 +216,7 @@ namespace QuadeRio
 				// Memory is collected before the dialogs, after all conversions and the Word
 				// shutdown.
 				Memory_Collect();
-                DialogResult res=TopMostMessageBox.Show(msg, strMessageBoxCaption); 
+                TopMostMessageBox.Show(msg, strMessageBoxCaption); 
 				// The trial notice is shown after the normal summary. Its wording depends on
 				// whether the wizard enabled full trial saving, which is limited to 25 messages
 				// per folder.
@@ -226,7 +226,7 @@ namespace QuadeRio
 						msg = "DEMO VERSION is over. This version has saving limitation for 25 messages per folder. Please purchase our SOFTWARE to unlock this limitation.";
 					else
 						msg = "DEMO VERSION is over. Please purchase our SOFTWARE.";
-					DialogResult resdemo=TopMostMessageBox.Show(msg, strMessageBoxCaption);
+					TopMostMessageBox.Show(msg, strMessageBoxCaption);
 				}
 				// Explorer is opened only if the output folder still exists, so a missing or
 				// mistyped path does not start it.
@@ -272,7 +272,7 @@ namespace QuadeRio
 					if(officeConverter.InitWord() == 4)
 					{						
 						string strMessage = "Cannot run because Microsoft Word is not installed in your computer.";
-						DialogResult Result = TopMostMessageBox.Show(strMessage, strMessageBoxCaption);
+						TopMostMessageBox.Show(strMessage, strMessageBoxCaption);
 						return;
 					}
 			}
@@ -316,7 +316,7 @@ namespace QuadeRio
 							}
 							if(!Directory.Exists(strDestinationDirectory))
 							{
-								DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+								Directory.CreateDirectory(strDestinationDirectory);
 							}
 						}
 						catch
@@ -365,7 +365,7 @@ namespace QuadeRio
 								if (!Directory.Exists(strDestinationDirectory+"\\"+sDestDir))
 								{ 
 									strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
-									DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+									Directory.CreateDirectory(strDestinationDirectory);
 								}
 								else
 									strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
@@ -391,7 +391,7 @@ namespace QuadeRio
 									if (!Directory.Exists(strDestinationDirectory+"\\"+sDestDir))
 									{ 
 										strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
-										DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+										Directory.CreateDirectory(strDestinationDirectory);
 									}
 									else
 										strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
@@ -490,7 +490,7 @@ namespace QuadeRio
 							strDestinationDirectory = this.OutputPathTextBox.Text+"\\"+strDestinationDirectory;
 							if(!Directory.Exists(strDestinationDirectory))
 							{
-								DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+								Directory.CreateDirectory(strDestinationDirectory);
 							}
 						}
 						catch
@@ -563,7 +563,7 @@ namespace QuadeRio
 									if (!Directory.Exists(strDestinationDirectory+"\\"+sDestDir))
 									{ 
 										strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
-										DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+										Directory.CreateDirectory(strDestinationDirectory);
 									}
 									else
 										strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
@@ -595,14 +595,14 @@ namespace QuadeRio
 				msg = msg + "\n" + OutputPathTextBox.Text.Trim();
 				string m=OutputPathTextBox.Text;
 				Memory_Collect();
-                DialogResult res=TopMostMessageBox.Show(msg, strMessageBoxCaption); 
+                TopMostMessageBox.Show(msg, strMessageBoxCaption); 
 				if(blDemo==true)
 				{
 					if (this.WizardForm.blFullTrialSaving==true)
 						msg = "DEMO VERSION is over. This version has saving limitation for 25 messages per folder. Please purchase our SOFTWARE to unlock this limitation.";
 					else
 						msg = "DEMO VERSION is over. Please purchase our SOFTWARE.";
-					DialogResult resdemo=TopMostMessageBox.Show(msg, strMessageBoxCaption);
+					TopMostMessageBox.Show(msg, strMessageBoxCaption);
 				}
 				if(Directory.Exists(m))
 					Process.Start("explorer.exe",m);
@@ -665,7 +665,7 @@ namespace QuadeRio
 							strDestinationDirectory = this.OutputPathTextBox.Text+"\\"+strDestinationDirectory;
 							if(!Directory.Exists(strDestinationDirectory))
 							{
-								DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+								Directory.CreateDirectory(strDestinationDirectory);
 							}
 						}
 						catch
@@ -712,7 +712,7 @@ namespace QuadeRio
 								if (!Directory.Exists(strDestinationDirectory+"\\"+sDestDir))
 								{ 
 									strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
-									DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+									Directory.CreateDirectory(strDestinationDirectory);
 
 								}
 								else
@@ -740,7 +740,7 @@ namespace QuadeRio
 									if (!Directory.Exists(strDestinationDirectory+"\\"+sDestDir))
 									{ 
 										strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
-										DirectoryInfo objDirInfo = Directory.CreateDirectory(strDestinationDirectory);
+										Directory.CreateDirectory(strDestinationDirectory);
 									}
 									else
 										strDestinationDirectory = strDestinationDirectory+"\\"+sDestDir;
@@ -765,7 +765,7 @@ namespace QuadeRio
 				msg = msg + "\n" + OutputPathTextBox.Text.Trim();
 				string m=OutputPathTextBox.Text;
 				Memory_Collect();
-                DialogResult res=TopMostMessageBox.Show(msg, strMessageBoxCaption); 
+                TopMostMessageBox.Show(msg, strMessageBoxCaption); 
 				if(blDemo==true)
 				{
 					if (this.WizardForm.blFullTrialSaving==true)

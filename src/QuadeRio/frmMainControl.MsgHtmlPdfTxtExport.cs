@@ -63,7 +63,7 @@ namespace QuadeRio
                             }
                             if (!Directory.Exists(destPath))
                             {
-                                DirectoryInfo uptodate = Directory.CreateDirectory(destPath);
+                                Directory.CreateDirectory(destPath);
                             }
                         }
                         catch
@@ -164,7 +164,7 @@ namespace QuadeRio
                 // Runs before any dialog is shown, so completion handling does not wait for the
                 // user to close the message box.
                 CompleteConversion();
-                System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
+                TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
 
 
                 // The demo notice comes after the completion message. Its wording depends on
@@ -177,7 +177,7 @@ namespace QuadeRio
                     else
                         strStatus = "Please note that demo version allows exporting only five folders.\n" + "If you want to export all folders Please purchase the full version";
 
-                    System.Windows.Forms.DialogResult trialresult = TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strLastPath))
@@ -188,7 +188,7 @@ namespace QuadeRio
                 // counts as finished.
                 try
                 {
-                    Process p1 = Process.Start(GetReportPath(OutputPathTextBox.Text.Trim()));
+                    Process.Start(GetReportPath(OutputPathTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -199,7 +199,7 @@ namespace QuadeRio
             {
                 // An exception anywhere above skips the summary, Explorer and the report, and
                 // shows only its message.
-                DialogResult result = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
 
@@ -256,7 +256,7 @@ namespace QuadeRio
                             }
                             if (!Directory.Exists(destPath))
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(destPath);
+                                Directory.CreateDirectory(destPath);
                             }
                         }
                         catch
@@ -358,7 +358,7 @@ namespace QuadeRio
                 string strLastPath = OutputPathTextBox.Text;
                
                 CompleteConversion();
-                System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
+                TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
 
                 
 
@@ -375,12 +375,12 @@ namespace QuadeRio
 
                 if (Directory.Exists(strLastPath))
                 {
-                    Process p = System.Diagnostics.Process.Start("explorer.exe", strLastPath);
+                    System.Diagnostics.Process.Start("explorer.exe", strLastPath);
                 }
                 // Failures opening the report are ignored.
                 try
                 {
-                    System.Diagnostics.Process processAggregator = Process.Start(GetReportPath(OutputPathTextBox.Text.Trim()));
+                    Process.Start(GetReportPath(OutputPathTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -444,7 +444,7 @@ namespace QuadeRio
                             }
                             if (!Directory.Exists(destPath))
                             {
-                                DirectoryInfo di = Directory.CreateDirectory(destPath);
+                                Directory.CreateDirectory(destPath);
                             }
                         }
                         catch
@@ -543,7 +543,7 @@ namespace QuadeRio
                 string strLastPath = OutputPathTextBox.Text;
                
                 CompleteConversion();
-                System.Windows.Forms.DialogResult result = TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
+                TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
 
                 
 
@@ -555,17 +555,17 @@ namespace QuadeRio
                     else
                         strStatus = "Please note that demo version allows exporting only five folders.\n" + "If you want to export all folders Please purchase the full version";
 
-                    System.Windows.Forms.DialogResult trialresult = TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strLastPath))
                 {
-                    Process p = System.Diagnostics.Process.Start("explorer.exe", strLastPath);
+                    System.Diagnostics.Process.Start("explorer.exe", strLastPath);
                 }
                 // Failures opening the report are ignored.
                 try
                 {
-                    System.Diagnostics.Process processAggregator = Process.Start(GetReportPath(OutputPathTextBox.Text.Trim()));
+                    Process.Start(GetReportPath(OutputPathTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -693,7 +693,7 @@ namespace QuadeRio
                                     if (!Directory.Exists(destPath + "\\" + File_Type))
                                     {
                                         destPath = destPath + "\\" + File_Type;
-                                        DirectoryInfo di = Directory.CreateDirectory(destPath);
+                                        Directory.CreateDirectory(destPath);
                                         break;
                                     }
                                     else
@@ -738,7 +738,7 @@ namespace QuadeRio
                     else
                         strStatus = "Please note that demo version allows exporting only five folders.\n" + "If you want to export all folders Please purchase the full version";
 
-                    DialogResult trialresult = TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strStatus, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strLastPath))
@@ -748,7 +748,7 @@ namespace QuadeRio
                 // Failures opening the report are ignored.
                 try
                 {
-                    System.Diagnostics.Process processAggregator = Process.Start(GetReportPath(OutputPathTextBox.Text.Trim()));
+                    Process.Start(GetReportPath(OutputPathTextBox.Text.Trim()));
                 }
                 catch
                 {
@@ -758,7 +758,7 @@ namespace QuadeRio
             catch (Exception ex)
             {
                 // An exception skips the summary, Explorer and the report.
-                DialogResult result = System.Windows.Forms.MessageBox.Show(ex.Message);
+                System.Windows.Forms.MessageBox.Show(ex.Message);
             }
         }
     }

@@ -36,7 +36,7 @@ namespace QuadeRio
                 else
                 {
                     //create output folder
-                    DirectoryInfo di = Directory.CreateDirectory(OutputPathTextBox.Text.Trim());
+                    Directory.CreateDirectory(OutputPathTextBox.Text.Trim());
                 }
 
                 bool blSubFolderFound = true;
@@ -547,12 +547,12 @@ namespace QuadeRio
                     else
                         strFinalDisplayMsg = ResourceGlobal.strInfoText2;
 
-                    DialogResult result = TopMostMessageBox.Show(strFinalDisplayMsg, strMessageBoxCaption);
+                    TopMostMessageBox.Show(strFinalDisplayMsg, strMessageBoxCaption);
                 }
 
                 if (Directory.Exists(strDirToOpen) == true)
                 {                    
-                    Process prc = Process.Start("Explorer.exe", strDirToOpen);
+                    Process.Start("Explorer.exe", strDirToOpen);
                 }
 
                 //open resulted Pst file
@@ -560,7 +560,7 @@ namespace QuadeRio
                 {
                     // Failure to open the resulting file is ignored. The conversion has already
                     // completed and been reported by this point.
-                    Process prc2 = Process.Start(AttachFile(OutputPathTextBox.Text.Trim()));
+                    Process.Start(AttachFile(OutputPathTextBox.Text.Trim()));
                 }
                 catch
                 { 
@@ -569,7 +569,7 @@ namespace QuadeRio
             }
             catch (Exception ex)
             {
-                DialogResult result = MessageBox.Show(ex.Message);
+                MessageBox.Show(ex.Message);
 
                 StopProgress();
             }

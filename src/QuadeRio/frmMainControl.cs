@@ -119,7 +119,7 @@ namespace QuadeRio
 
         private void HandleFormLoad(object sender, EventArgs e)
         {
-            bool Flag = ResetForm();
+            ResetForm();
             // Runs after ResetForm so the handler sees the combo boxes already set to index 0.
             FitOptionsToFormat();
         }
