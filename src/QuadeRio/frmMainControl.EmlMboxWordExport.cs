@@ -54,22 +54,11 @@ namespace QuadeRio
 						break;
 					}
 
-					string strDestinationMBOXFile = String.Empty;
-
-					int position = srcMboxFiles[i].ToString().LastIndexOf('\\');
-					if(position != -1)
-					{
-						strDestinationMBOXFile = srcMboxFiles[i].ToString().Substring(position+1);
-						position = strDestinationMBOXFile.ToString().LastIndexOf('.');
-						if (position != -1)
-							strDestinationMBOXFile = strDestinationMBOXFile.ToString().Substring(0, position);
-					}
-
 					string strDestinationDirectory = string.Empty;
 					string sDirName=string.Empty;
 					// With no backslash in the source directory, the output path itself is the
 					// destination and nothing is created here.
-					position = strSourceDirectory.ToString().LastIndexOf('\\');
+					int position = strSourceDirectory.ToString().LastIndexOf('\\');
 					if(position != -1)
 					{
 						sDirName=strSourceDirectory.ToString().Substring(position+1);
@@ -287,20 +276,9 @@ namespace QuadeRio
 						break;
 					}
 			
-					string strDestinationMBOXFile = String.Empty;
-			
-					int position = srcMboxFiles[i].ToString().LastIndexOf('\\');
-					if(position != -1)
-					{
-						strDestinationMBOXFile = srcMboxFiles[i].ToString().Substring(position+1);
-						position = strDestinationMBOXFile.ToString().LastIndexOf('.');
-						if (position != -1)
-							strDestinationMBOXFile = strDestinationMBOXFile.ToString().Substring(0, position);
-					}
-			
 					string strDestinationDirectory = string.Empty;
 					string sDirName=string.Empty;
-					position = strSourceDirectory.ToString().LastIndexOf('\\');
+					int position = strSourceDirectory.ToString().LastIndexOf('\\');
 					if(position != -1)
 					{
 						sDirName=strSourceDirectory.ToString().Substring(position+1);
@@ -465,20 +443,9 @@ namespace QuadeRio
 						break;
 					}
 
-					string strDestinationMBOXFile = String.Empty;
-
-					int position = srcMboxFiles[i].ToString().LastIndexOf('\\');
-					if(position != -1)
-					{
-						strDestinationMBOXFile = srcMboxFiles[i].ToString().Substring(position+1);
-						position = strDestinationMBOXFile.ToString().LastIndexOf('.');
-						if (position != -1)
-							strDestinationMBOXFile = strDestinationMBOXFile.ToString().Substring(0, position);
-					}
-
 					string strDestinationDirectory = string.Empty;
 					string sDirName=string.Empty;
-					position = strSourceDirectory.ToString().LastIndexOf('\\');
+					int position = strSourceDirectory.ToString().LastIndexOf('\\');
 					if(position != -1)
 					{
 						sDirName=strSourceDirectory.ToString().Substring(position+1);
@@ -641,20 +608,9 @@ namespace QuadeRio
 						break;
 					}
 
-					string strDestinationMBOXFile = String.Empty;
-
-					int position = srcMboxFiles[i].ToString().LastIndexOf('\\');
-					if(position != -1)
-					{
-						strDestinationMBOXFile = srcMboxFiles[i].ToString().Substring(position+1);
-						position = strDestinationMBOXFile.ToString().LastIndexOf('.');
-						if (position != -1)
-							strDestinationMBOXFile = strDestinationMBOXFile.ToString().Substring(0, position);
-					}
-
 					string strDestinationDirectory = string.Empty;
 					string sDirName=string.Empty;
-					position = strSourceDirectory.ToString().LastIndexOf('\\');
+					int position = strSourceDirectory.ToString().LastIndexOf('\\');
 					if(position != -1)
 					{
 						sDirName=strSourceDirectory.ToString().Substring(position+1);

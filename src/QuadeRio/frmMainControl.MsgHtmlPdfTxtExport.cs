@@ -26,22 +26,9 @@ namespace QuadeRio
                     {
                         break;
                     }
-                    string fullPath = string.Empty;
-
-
-                    int found = srcMboxFiles[i].ToString().LastIndexOf('\\');
-
-                    if (found != -1)
-                    {
-
-                        fullPath = srcMboxFiles[i].ToString().Substring(found + 1);
-                        found = fullPath.ToString().LastIndexOf('.');
-                        if (found != -1)
-                            fullPath = fullPath.ToString().Substring(0, found);
-                    }
                     string destPath = string.Empty;
                     string mailuser = string.Empty;
-                    found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    int found = strSourceDirectory.ToString().LastIndexOf('\\');
 
                     if (found != -1)
                     {
@@ -219,22 +206,9 @@ namespace QuadeRio
                     {
                         break;
                     }
-                    string fullPath = string.Empty;
-
-                    int found = srcMboxFiles[i].ToString().LastIndexOf('\\');
-
-                    if (found != -1)
-                    {
-
-
-                        fullPath = srcMboxFiles[i].ToString().Substring(found + 1);
-                        found = fullPath.ToString().LastIndexOf('.');
-                        if (found != -1)
-                            fullPath = fullPath.ToString().Substring(0, found);
-                    }
                     string destPath = string.Empty;
                     string mailuser = string.Empty;
-                    found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    int found = strSourceDirectory.ToString().LastIndexOf('\\');
 
                     if (found != -1)
                     {
@@ -408,24 +382,9 @@ namespace QuadeRio
                     {
                         break;
                     }
-                    string fullPath = string.Empty;
-
-                    int found = srcMboxFiles[i].ToString().LastIndexOf('\\');
-
-                    if (found != -1)
-                    {
-
-
-                        fullPath = srcMboxFiles[i].ToString().Substring(found + 1);
-                        found = fullPath.ToString().LastIndexOf('.');
-                        if (found != -1)
-                            fullPath = fullPath.ToString().Substring(0, found);
-
-
-                    }
                     string destPath = string.Empty;
                     string mailuser = string.Empty;
-                    found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    int found = strSourceDirectory.ToString().LastIndexOf('\\');
 
                     if (found != -1)
                     {
@@ -594,20 +553,9 @@ namespace QuadeRio
                     {
                         break;
                     }
-                    string fullPath = string.Empty;
-
-                    int found = srcMboxFiles[i].ToString().LastIndexOf('\\');
-
-                    if (found != -1)
-                    {
-                        fullPath = srcMboxFiles[i].ToString().Substring(found + 1);
-                        found = fullPath.ToString().LastIndexOf('.');
-                        if (found != -1)
-                            fullPath = fullPath.ToString().Substring(0, found);
-                    }
                     string destPath = string.Empty;
                     string mailuser = string.Empty;
-                    found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    int found = strSourceDirectory.ToString().LastIndexOf('\\');
 
                     if (found != -1)
                     {
