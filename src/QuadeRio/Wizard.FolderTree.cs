@@ -31,9 +31,9 @@ namespace QuadeRio
                     string name = string.Empty;
                     // The node name is the text after the last backslash, e.g. "C:\Mail\Inbox"
                     // gives "Inbox"; with no backslash the name stays empty.
-                    int j = _path.ToString().LastIndexOf('\\');
+                    int j = _path.LastIndexOf('\\');
                     if (j != -1)
-                        name = _path.ToString().Substring(j + 1);
+                        name = _path.Substring(j + 1);
 
                     // Searches the whole subtree, so a folder is shown when any descendant holds
                     // mail even if it has none itself.

@@ -58,10 +58,10 @@ namespace QuadeRio
 					string sDirName=string.Empty;
 					// With no backslash in the source directory, the output path itself is the
 					// destination and nothing is created here.
-					int position = strSourceDirectory.ToString().LastIndexOf('\\');
+					int position = strSourceDirectory.LastIndexOf('\\');
 					if(position != -1)
 					{
-						sDirName=strSourceDirectory.ToString().Substring(position+1);
+						sDirName=strSourceDirectory.Substring(position+1);
 						strDestinationDirectory = sDirName;
 						try
 						{
@@ -121,7 +121,7 @@ namespace QuadeRio
 
 					// The inner tree is copied only when the source directory contains a
 					// backslash. Otherwise files go straight into the chosen root.
-					position = strSourceDirectory.ToString().LastIndexOf('\\');
+					position = strSourceDirectory.LastIndexOf('\\');
 					if(position != -1)
 					{
 						// Each pass takes the first segment of the relative path, appends it to
@@ -236,7 +236,7 @@ namespace QuadeRio
 			{
 				// Any other failure in the export ends the whole run with only the exception text,
 				// and no summary or explorer window appears.
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 		/// <summary>
@@ -278,10 +278,10 @@ namespace QuadeRio
 			
 					string strDestinationDirectory = string.Empty;
 					string sDirName=string.Empty;
-					int position = strSourceDirectory.ToString().LastIndexOf('\\');
+					int position = strSourceDirectory.LastIndexOf('\\');
 					if(position != -1)
 					{
-						sDirName=strSourceDirectory.ToString().Substring(position+1);
+						sDirName=strSourceDirectory.Substring(position+1);
 						strDestinationDirectory = sDirName;
 						try
 						{
@@ -329,7 +329,7 @@ namespace QuadeRio
 						strInnerDirectoryStructure=string.Empty;
 					}
 			
-					position = strSourceDirectory.ToString().LastIndexOf('\\');
+					position = strSourceDirectory.LastIndexOf('\\');
 					if(position != -1)
 					{
 						while(position != -1)
@@ -423,7 +423,7 @@ namespace QuadeRio
 			}
 			catch(System.Exception ex)
 			{
-				MessageBox.Show(ex.Message.ToString());
+				MessageBox.Show(ex.Message);
 			}
 		}
 		/// <summary>
@@ -445,10 +445,10 @@ namespace QuadeRio
 
 					string strDestinationDirectory = string.Empty;
 					string sDirName=string.Empty;
-					int position = strSourceDirectory.ToString().LastIndexOf('\\');
+					int position = strSourceDirectory.LastIndexOf('\\');
 					if(position != -1)
 					{
-						sDirName=strSourceDirectory.ToString().Substring(position+1);
+						sDirName=strSourceDirectory.Substring(position+1);
 						strDestinationDirectory = sDirName;
 						try
 						{
@@ -492,7 +492,7 @@ namespace QuadeRio
 						strInnerDirectoryStructure=string.Empty;
 					}
 
-					position = strSourceDirectory.ToString().LastIndexOf('\\');
+					position = strSourceDirectory.LastIndexOf('\\');
 					if(position != -1)
 					{
 						while(position != -1)
@@ -610,10 +610,10 @@ namespace QuadeRio
 
 					string strDestinationDirectory = string.Empty;
 					string sDirName=string.Empty;
-					int position = strSourceDirectory.ToString().LastIndexOf('\\');
+					int position = strSourceDirectory.LastIndexOf('\\');
 					if(position != -1)
 					{
-						sDirName=strSourceDirectory.ToString().Substring(position+1);
+						sDirName=strSourceDirectory.Substring(position+1);
 						strDestinationDirectory = sDirName;
 						try
 						{
@@ -656,7 +656,7 @@ namespace QuadeRio
 						strInnerDirectoryStructure=string.Empty;
 					}
 
-					position = strSourceDirectory.ToString().LastIndexOf('\\');
+					position = strSourceDirectory.LastIndexOf('\\');
 					if(position != -1)
 					{
 						while(position != -1)

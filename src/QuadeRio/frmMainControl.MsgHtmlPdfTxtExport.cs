@@ -28,13 +28,13 @@ namespace QuadeRio
                     }
                     string destPath = string.Empty;
                     string mailuser = string.Empty;
-                    int found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    int found = strSourceDirectory.LastIndexOf('\\');
 
                     if (found != -1)
                     {
                         // The last segment of the source folder names the per-user folder, so
                         // "D:\Src\bob" with output "E:\Out" gives "E:\Out\bob".
-                        mailuser = strSourceDirectory.ToString().Substring(found + 1);
+                        mailuser = strSourceDirectory.Substring(found + 1);
 
                         destPath = mailuser;
                         // A failure to create the user folder is swallowed. destPath still points
@@ -81,7 +81,7 @@ namespace QuadeRio
                     // This only primes the loop. The source folder must contain a separator for
                     // the loop to run at all, and inside the loop "found" is reset from the
                     // relative path on each pass.
-                    found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    found = strSourceDirectory.LastIndexOf('\\');
                     if (found != -1)
                         while (found != -1)
                         {
@@ -208,13 +208,13 @@ namespace QuadeRio
                     }
                     string destPath = string.Empty;
                     string mailuser = string.Empty;
-                    int found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    int found = strSourceDirectory.LastIndexOf('\\');
 
                     if (found != -1)
                     {
                         // The last segment of the source folder becomes the per-user folder under
                         // the output path.
-                        mailuser = strSourceDirectory.ToString().Substring(found + 1);
+                        mailuser = strSourceDirectory.Substring(found + 1);
 
                         destPath = mailuser;
                         // A failure to create the user folder is swallowed, and the path is used
@@ -259,7 +259,7 @@ namespace QuadeRio
                     catch { withoutdrive = string.Empty; }
                     // This only primes the loop, which needs a separator in the source folder
                     // before it runs.
-                    found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    found = strSourceDirectory.LastIndexOf('\\');
                     if (found != -1)
                         while (found != -1)
                         {
@@ -384,12 +384,12 @@ namespace QuadeRio
                     }
                     string destPath = string.Empty;
                     string mailuser = string.Empty;
-                    int found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    int found = strSourceDirectory.LastIndexOf('\\');
 
                     if (found != -1)
                     {
                         // The last segment of the source folder names the per-user output folder.
-                        mailuser = strSourceDirectory.ToString().Substring(found + 1);
+                        mailuser = strSourceDirectory.Substring(found + 1);
                         destPath = mailuser;
                         // A creation failure is swallowed, and destPath is still used.
                         try
@@ -432,7 +432,7 @@ namespace QuadeRio
                     catch { withoutdrive = string.Empty; }
                     // This only primes the loop. "found" is recomputed from the relative path
                     // inside it.
-                    found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    found = strSourceDirectory.LastIndexOf('\\');
                     if (found != -1)
                         while (found != -1)
                         {
@@ -555,12 +555,12 @@ namespace QuadeRio
                     }
                     string destPath = string.Empty;
                     string mailuser = string.Empty;
-                    int found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    int found = strSourceDirectory.LastIndexOf('\\');
 
                     if (found != -1)
                     {
                         // The last segment of the source folder names the per-user output folder.
-                        mailuser = strSourceDirectory.ToString().Substring(found + 1);
+                        mailuser = strSourceDirectory.Substring(found + 1);
 
                         destPath = mailuser;
                         // A creation failure is swallowed, and destPath is still used.
@@ -604,7 +604,7 @@ namespace QuadeRio
                     catch { withoutdrive = string.Empty; }
                     // This only primes the loop. "found" is recomputed from the relative path
                     // inside it.
-                    found = strSourceDirectory.ToString().LastIndexOf('\\');
+                    found = strSourceDirectory.LastIndexOf('\\');
                     if (found != -1)
                         while (found != -1)
                         {

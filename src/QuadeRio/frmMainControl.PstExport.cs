@@ -209,10 +209,10 @@ namespace QuadeRio
                             // "Inbox.mbox". A trailing strTMPExtension is stripped only when the
                             // segment is longer than 5 characters, and the check looks at exactly
                             // its last 5 characters.
-                            int iPos = strSourceDirectory.ToString().LastIndexOf('\\');
+                            int iPos = strSourceDirectory.LastIndexOf('\\');
                             if (iPos != -1)
                             {
-                                String tmpSearchFolder = strSourceDirectory.ToString().Substring(iPos + 1);
+                                String tmpSearchFolder = strSourceDirectory.Substring(iPos + 1);
                                 try
                                 {
                                     if (tmpSearchFolder.Length > 5)
@@ -307,7 +307,7 @@ namespace QuadeRio
                         // After that, iPosSub is reused for positions within strSubStrPath, and
                         // the loop exits either when no backslash remains or through the break on
                         // the last segment.
-                        int iPosSub = strSourceDirectory.ToString().LastIndexOf('\\');
+                        int iPosSub = strSourceDirectory.LastIndexOf('\\');
                         if (iPosSub != -1)
                         {
                             while (iPosSub != -1)

@@ -249,9 +249,9 @@ namespace QuadeRio
                 if (Ext != -1)
                 {
                     strname = strFolderName.Substring(Ext + 1);
-                    Ext = strname.ToString().LastIndexOf('.');
+                    Ext = strname.LastIndexOf('.');
                     if (Ext != -1)
-                        strname = strname.ToString().Substring(0, Ext);
+                        strname = strname.Substring(0, Ext);
                 }
                 FileName = strname;
             }
