@@ -1,14 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Windows.Forms;
-using Aspose.Email.Outlook;
-using System.Net.NetworkInformation;
-using System.IO;
-using System.Text;
-using QuadeRio;
-using System.Security.AccessControl;
-using Microsoft.Win32;
-using System.Diagnostics.SymbolStore;
 
 
 namespace QuadeRio

@@ -1,8 +1,4 @@
-using System;
-using System.ComponentModel;
-using System.Data;
 using System.IO;
-using System.Linq;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;

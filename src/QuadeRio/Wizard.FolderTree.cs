@@ -1,8 +1,5 @@
-using System;
 using System.IO;
 using System.Windows.Forms;
-using System.Drawing.Drawing2D;
-using Microsoft.Win32;
 
 
 namespace QuadeRio

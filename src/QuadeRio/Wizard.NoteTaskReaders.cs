@@ -1,12 +1,7 @@
 using System;
-using System.Dynamic;
-using System.Xml.Schema;
 using System.IO;
-using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Diagnostics;
-using Aspose.Email;
-using Aspose.Email.Mail;
 using Aspose.Email.Outlook;
 using EmbeddedResources;
 

@@ -2,11 +2,8 @@
 
 using Microsoft.Win32;
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using System.Security.Principal;
 using System.Windows.Forms;
 using System.Text;
 using EmbeddedResources;

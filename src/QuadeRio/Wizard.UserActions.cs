@@ -1,6 +1,5 @@
 using EmbeddedResources;
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;

@@ -1,11 +1,7 @@
-using System;
 using System.Windows.Forms;
-using Aspose.Email.Formats.Mbox;
 using System.IO;
 using System.Diagnostics;
 
-using iTextSharp.text.pdf;
-using SautinSoft;
 
 namespace QuadeRio
 {

@@ -1,6 +1,5 @@
 namespace QuadeRio
 {
-    using System;
     using System.Windows.Forms;
     using EmbeddedResources;
 

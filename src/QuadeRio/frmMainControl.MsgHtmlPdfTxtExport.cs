@@ -1,7 +1,5 @@
 using System;
-using System.Windows.Forms;
 using System.IO;
-using System.Text;
 using System.Diagnostics;
 using EmbeddedResources;
 

@@ -3,10 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Threading;
-using System.Windows.Forms.VisualStyles;
-using System.Collections;
-using Microsoft.Win32;
-using Aspose.Email.Formats.Mbox;
 using SautinSoft;
 
 
