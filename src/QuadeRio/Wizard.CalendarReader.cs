@@ -23,7 +23,7 @@ namespace QuadeRio
 				strFolder = strFolder + "\\" + "TempCalendarFile1.vcf";
 				if (System.IO.File.Exists(strFolder))
 					System.IO.File.Delete(strFolder);
-				if (iItemNo == Convert.ToInt32(-1))
+				if (iItemNo == -1)
 					objWriter = new System.IO.StreamWriter(strFolder, false, System.Text.Encoding.UTF8);
 				//First we create a streamreader object that will be used to read the file
 				var objStreamReader = new System.IO.StreamReader(strFileName);
@@ -645,10 +645,9 @@ namespace QuadeRio
 										"USER-CONTRIBUTION"
 									}
 								};
-								// iTotalInfo must match the number of rows in arrCalendarInfo.
 								// Only the first row whose prefix starts the line is applied,
 								// because of the break.
-								var iTotalInfo = 8;
+								var iTotalInfo = arrCalendarInfo.Length;
 								for (var index1 = 0; index1 < iTotalInfo; index1++)
 								{
 									try
@@ -831,7 +830,7 @@ namespace QuadeRio
 										"STATUS"
 									}
 								};
-								var iTotalInfo = 2;
+								var iTotalInfo = arrCalendarInfo.Length;
 								for (var index1 = 0; index1 < iTotalInfo; index1++)
 								{
 									try

@@ -38,7 +38,7 @@ namespace QuadeRio
                     if (_subnode.Length > 0)
                     {
                         bool _Is_Mailbox = false;
-                        string _finditem = null; ;
+                        string _finditem = null;
                         for (int count = 0; count < _subnode.Length; count++)
                         {
                             _finditem = _subnode[count];

@@ -196,13 +196,13 @@ namespace QuadeRio
 													new string[] {"DONNEES;ENCODING= 3DBASE64;=0A", ";IMAGE;JPEG;ENCODING=BASE64:"}
                                     };
 
-                                int iMax = 5;
+                                int iMax = rgArrays.Length;
                                 for (int i = 0; i < iMax; i++)
                                 {
                                     try
                                     {
-                                        string needToken1 = rgArrays[i][0] as string;
-                                        string needToken2 = rgArrays[i][1] as string;
+                                        string needToken1 = rgArrays[i][0];
+                                        string needToken2 = rgArrays[i][1];
                                         // The prefix must sit at the very start of the line, not
                                         // merely appear somewhere in it.
                                         if (str.IndexOf(needToken1, 0) == 0)
@@ -436,13 +436,13 @@ namespace QuadeRio
 													new string[] {"ETAT;VALUE=3D", ""}
                                     };
 
-                                int iMax = 5;
+                                int iMax = rgArrays.Length;
                                 for (int i = 0; i < iMax; i++)
                                 {
                                     try
                                     {
-                                        string needToken1 = rgArrays[i][0] as string;
-                                        string needToken2 = rgArrays[i][1] as string;
+                                        string needToken1 = rgArrays[i][0];
+                                        string needToken2 = rgArrays[i][1];
                                         if (str.IndexOf(needToken1, 0) == 0)
                                         {
                                             str = str.Replace(needToken1, "");

@@ -146,7 +146,7 @@ namespace QuadeRio
                                                 // iOffset becomes poxy, the index of the backslash
                                                 // that ends the name. The sub-path below is then
                                                 // taken from the character after it.
-                                                iOffset = posx + (poxy - posx);
+                                                iOffset = poxy;
                                             }
                                             else
                                                 strTmp = srcMboxFiles[i].ToString().Substring(posx, srcMboxFiles[i].ToString().Length - posx);
@@ -167,7 +167,7 @@ namespace QuadeRio
                                             pstx.Dispose();
 
                                         //open new one
-                                        String strTmpSrcPath = OutputPathTextBox.Text.Substring(0, OutputPathTextBox.Text.Length);
+                                        String strTmpSrcPath = OutputPathTextBox.Text;
                                         // The file is named OutputPath\<name> plus the
                                         // storage-file extension, so the output path is treated as
                                         // a folder in this mode.
@@ -505,7 +505,6 @@ namespace QuadeRio
                 // because the output there is a folder of files rather than one file.
                 if (DirectoryModeCheckBox.Checked)
                 {
-                    strFinalDisplayMsg = strFinalDisplayMsg.Substring(0, strFinalDisplayMsg.Length);
                     strFinalDisplayMsg += ResourceGlobal.strPSTMessage;
                 }
                 // A cancelled run, or one where an item failed, is reported as partial. Files
@@ -524,10 +523,10 @@ namespace QuadeRio
                 if (iPos2 != -1)
                 {
                     if (DirectoryModeCheckBox.Checked)
-                        strDirToOpen = OutputPathTextBox.Text.Substring(0);
+                        strDirToOpen = OutputPathTextBox.Text;
                     else
                     {
-                        strDirToOpen = OutputPathTextBox.Text.Substring(0);
+                        strDirToOpen = OutputPathTextBox.Text;
                         strDirToOpen = strDirToOpen.Remove(iPos2);
                     }
                 }                
