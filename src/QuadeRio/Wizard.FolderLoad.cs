@@ -123,7 +123,7 @@ namespace QuadeRio {
 		}
 		private void LoadSelectedFolder() {
 			string fileName;
-			int cmd;
+			int i;
 			string path;
 			string paths;
 			string filepath;
@@ -140,8 +140,8 @@ namespace QuadeRio {
 						current = current.Parent;
 					}
 					path = string.Empty;
-					for (cmd = nodePathParts.Count - 1; cmd >= 0; cmd--) {
-						fileName = nodePathParts[cmd];
+					for (i = nodePathParts.Count - 1; i >= 0; i--) {
+						fileName = nodePathParts[i];
 						path += fileName;
 						// When a path part is not a directory as written, a fixed suffix is tried
 						// and kept only if that directory exists.
@@ -150,7 +150,7 @@ namespace QuadeRio {
 							if (Directory.Exists(paths)) path += EmbeddedResources.StringTable.DecryptString(667);
 						}
 						// A separator goes between parts but not after the last one.
-						if (cmd != 0) path += EmbeddedResources.StringTable.DecryptString(10426);
+						if (i != 0) path += EmbeddedResources.StringTable.DecryptString(10426);
 					}
 					if (!bypassFolderCheck) {
 						if (!Directory.Exists(path))

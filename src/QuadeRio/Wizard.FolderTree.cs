@@ -21,8 +21,8 @@ namespace QuadeRio
                 string _path = string.Empty;
                 // Only immediate subfolders become nodes here; deeper levels come from the
                 // recursive call.
-                string[] _Parentfolder = Directory.GetDirectories(path, "*.*", SearchOption.TopDirectoryOnly);
-                foreach (string fileOrDirectory in _Parentfolder)
+                string[] subfolders = Directory.GetDirectories(path, "*.*", SearchOption.TopDirectoryOnly);
+                foreach (string fileOrDirectory in subfolders)
                 {
                     _path = fileOrDirectory.Replace('/', '\\');
                     string name = string.Empty;
@@ -34,22 +34,22 @@ namespace QuadeRio
 
                     // Searches the whole subtree, so a folder is shown when any descendant holds
                     // mail even if it has none itself.
-                    string[] _subnode = Directory.GetFiles(_path, "*.*", SearchOption.AllDirectories);
-                    if (_subnode.Length > 0)
+                    string[] files = Directory.GetFiles(_path, "*.*", SearchOption.AllDirectories);
+                    if (files.Length > 0)
                     {
-                        bool _Is_Mailbox = false;
+                        bool holdsMail = false;
                         string _finditem = null;
-                        for (int count = 0; count < _subnode.Length; count++)
+                        for (int count = 0; count < files.Length; count++)
                         {
-                            _finditem = _subnode[count];
+                            _finditem = files[count];
                             // Only .msg and .eml files count as mail; the check ignores case.
                             if (!(_finditem.ToLower().EndsWith(".msg")))
                                 if (!(_finditem.ToLower().EndsWith(".eml")))
                                     continue;
-                            _Is_Mailbox = true;
+                            holdsMail = true;
                             break;
                         }
-                        if (_Is_Mailbox == true)
+                        if (holdsMail == true)
                         {
                             // Image 6 is the default icon when no keyword below matches.
                             int imgindex = 6;

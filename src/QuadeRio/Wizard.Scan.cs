@@ -260,10 +260,10 @@ namespace QuadeRio
                             )
                         {
                             // Establish path and DELETE
-                            String TotalPath = Path.GetTempPath();
+                            String vcfPath = Path.GetTempPath();
                             {
-                                TotalPath += StringTable.GetString(2929) + StringTable.GetString(2944);
-                                if (File.Exists(TotalPath)) File.Delete(TotalPath);
+                                vcfPath += StringTable.GetString(2929) + StringTable.GetString(2944);
+                                if (File.Exists(vcfPath)) File.Delete(vcfPath);
                             }
 
                             itemPath = currentPath + StringTable.GetString(5950);
@@ -271,7 +271,7 @@ namespace QuadeRio
 
                             try
                             {
-                                itemPath = TotalPath;
+                                itemPath = vcfPath;
 
                                 if (itemPath.ToLower().EndsWith(StringTable.GetString(5977)))
                                 {
@@ -298,16 +298,16 @@ namespace QuadeRio
                                         data = data.Remove(0, end);
 
                                         // Establish path and DELETE
-                                        String TotalPath2 = Path.GetTempPath();
+                                        String cardPath = Path.GetTempPath();
                                         {
-                                            TotalPath2 += StringTable.GetString(5984) + StringTable.GetString(2944);
-                                            if (File.Exists(TotalPath2)) File.Delete(TotalPath2);
+                                            cardPath += StringTable.GetString(5984) + StringTable.GetString(2944);
+                                            if (File.Exists(cardPath)) File.Delete(cardPath);
                                         }
 
-                                        File.WriteAllBytes(TotalPath2, Encoding.UTF8.GetBytes(strDataToWrite));
+                                        File.WriteAllBytes(cardPath, Encoding.UTF8.GetBytes(strDataToWrite));
 
                                         //Convert into Outlook Contact Format
-                                        if (File.Exists(TotalPath2))
+                                        if (File.Exists(cardPath))
                                         {
                                             ContactsClass cc = new ContactsClass();
 
@@ -317,7 +317,7 @@ namespace QuadeRio
                                             // number back, and the scan goes on with the next one.
                                             try
                                             {
-                                            Aspose.Email.Outlook.MapiContact cont = Aspose.Email.Outlook.MapiContact.FromVCard(TotalPath2, Encoding.UTF8);
+                                            Aspose.Email.Outlook.MapiContact cont = Aspose.Email.Outlook.MapiContact.FromVCard(cardPath, Encoding.UTF8);
 
                                             string FullName = cont.NameInfo.DisplayName;
                                             string Company = cont.ProfessionalInfo.CompanyName;
